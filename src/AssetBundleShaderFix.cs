@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AssetBundleShaderFix : MonoBehaviour 
+{
+	public bool recursive = true;
+}

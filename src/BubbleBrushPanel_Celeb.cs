@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BubbleBrushPanel_Celeb : GuiPanel
+{		
+	public GuiButton okayButton;
+}

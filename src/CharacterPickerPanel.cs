@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CharacterPickerPanel : GuiPanel {
+	
+	public GuiButton[] characterPickers;
+
+}

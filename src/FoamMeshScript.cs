@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FoamMeshScript : MonoBehaviour {
+
+	public Transform boneBaseAttach;
+	public Transform[] bubbleBones;
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ParentsPanel : GuiPanel
+{
+	GameObject stickersButton;
+
+	protected void Start ()
+	{
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class PopupCameraPermission : GuiPanel
+{
+    [SerializeField]
+    BoxCollider overlayCollider;
+
+    // Use this for initialization
+    void Start ()
+    {
+        this.overlayCollider.size = this.overlayCollider.GetComponent<UISprite>().localSize;
+    }
+
+
+    protected virtual void OnShown()
+    {
+        
+    }
+
+    protected virtual void OnHidden()
+    {
+        
+    }
+}

@@ -1,0 +1,23 @@
+/*
+ * Overrides the render queue of this renderer's materials on Awake, taking values from m_queues in
+ * material order.
+ */
+using UnityEngine;
+
+[AddComponentMenu("Rendering/SetRenderQueue")]
+public class SetRenderQueue : MonoBehaviour
+{
+    [SerializeField]
+    protected int[] m_queues = new int[]{3000};
+
+    protected void Awake()
+    {
+        Material[] materials = GetComponent<Renderer>().materials;
+        // Pairs materials and queues by index and stops at the shorter list, so extra materials
+        // keep their queue and extra entries are ignored.
+        for (int i = 0; i < materials.Length && i < m_queues.Length; ++i)
+        {
+            materials[i].renderQueue = m_queues[i];
+        }
+    }
+}
