@@ -1,0 +1,6 @@
+/// <summary>
+/// A panel with no behaviour of its own beyond GuiPanel's showing and hiding.
+/// </summary>
+public class GenericPanel : GuiPanel
+{
+}
