@@ -34,7 +34,7 @@ public class SelectBrusherLogic : StateBase
 
         Singleton<AchievementManager>.Instance.ClearAchieveCache();
 
-        Singleton<ButtonBar>.Instance.SetButtons(settingsButtonImage: "Settings");
+        Singleton<ButtonBar>.Instance.SetButtons(right: "Settings");
 
         GuiManager.ShowPanel(selectBrusherPanel, 1);
         GuiManager.ShowPanel(backgroundPanel, 1);

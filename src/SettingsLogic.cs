@@ -193,7 +193,7 @@ public class SettingsLogic : StateBase
 
     public void OnLegalDisclaimer()
     {
-        settingsPanel.ToggleButtonsEnabled(value: false);
+        settingsPanel.ToggleButtonsEnabled(toggle: false);
         AudioController.Play(settingItemSFX);
         if (!CheckForInternetConnection())
         {
@@ -260,7 +260,7 @@ public class SettingsLogic : StateBase
 
     public void OnCustomerService()
     {
-        settingsPanel.ToggleButtonsEnabled(value: false);
+        settingsPanel.ToggleButtonsEnabled(toggle: false);
         AudioController.Play(settingItemSFX);
         if (!CheckForInternetConnection())
         {
@@ -284,7 +284,7 @@ public class SettingsLogic : StateBase
 
     private void HandleOnTermsOfUse()
     {
-        settingsPanel.ToggleButtonsEnabled(value: false);
+        settingsPanel.ToggleButtonsEnabled(toggle: false);
         AudioController.Play(settingItemSFX);
         if (!CheckForInternetConnection())
         {
@@ -352,7 +352,7 @@ public class SettingsLogic : StateBase
     private IEnumerator WaitToEnableButtons()
     {
         yield return new WaitForSeconds(2f);
-        settingsPanel.ToggleButtonsEnabled(value: true);
+        settingsPanel.ToggleButtonsEnabled(toggle: true);
     }
 
     public void OnIntroVideo()
@@ -397,8 +397,8 @@ public class SettingsLogic : StateBase
             });
             return;
         }
-        Singleton<ButtonBar>.Instance.SetButtonsActive(value: false);
-        settingsPanel.ToggleButtonsEnabled(value: false);
+        Singleton<ButtonBar>.Instance.SetButtonsActive(active: false);
+        settingsPanel.ToggleButtonsEnabled(toggle: false);
         Debug.Log("Will Play Video: " + id);
         DownloadingIcon.SetActive(value: true);
         VideoCameraObj.SetActive(value: true);
@@ -453,8 +453,8 @@ public class SettingsLogic : StateBase
         }
         DownloadingIcon.SetActive(value: false);
         VideoCameraObj.SetActive(value: false);
-        settingsPanel.ToggleButtonsEnabled(value: true);
-        Singleton<ButtonBar>.Instance.SetButtonsActive(value: true);
+        settingsPanel.ToggleButtonsEnabled(toggle: true);
+        Singleton<ButtonBar>.Instance.SetButtonsActive(active: true);
     }
 
     private void OnParentCheckSuccessHandler()

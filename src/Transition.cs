@@ -103,7 +103,7 @@ public class Transition : MonoBehaviour
     }
     
     //whereTo: we came to know that transition will be for Another state in all change state method
-    public void Go(string whereTo, int which, float dur = 0)
+    public void Go(string whereTo, int which = -1, float dur = 0)
     {
         // Remembers which state to come back to when Settings is opened outside parent mode; this
         // runs even when the transition itself is skipped.

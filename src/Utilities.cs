@@ -171,6 +171,7 @@ public class Utilities
         byte[] inputByteArray = new byte[keyBytes.Length];
         Array.Copy(keyBytes, 0, inputByteArray, 0, keyBytes.Length);
         Algorithm.Key = inputByteArray;
+        Algorithm.IV = inputByteArray;
         Algorithm.Mode = CipherMode.CBC;
         Algorithm.Padding = PaddingMode.Zeros;
         return Algorithm;
