@@ -1,0 +1,57 @@
+// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin), Gizmos and AndroidJavaClass: they draw nothing, buttons are never pressed, Java is not there.
+namespace UnityEngine
+{
+	public class GUIStyleState { public Texture2D background; }
+
+	public class GUIStyle
+	{
+		public GUIStyleState normal = new GUIStyleState();
+		public GUIStyle() { }
+		public GUIStyle(GUIStyle other) { if (other != null) normal.background = other.normal.background; }
+	}
+
+	public class GUISkin : Object { public GUIStyle box = new GUIStyle(); }
+
+	public static class GUI
+	{
+		public static Color color = Color.white;
+		public static GUISkin skin = new GUISkin();
+		public static void Label(Rect position, string text) { }
+		public static void Box(Rect position, string text) { }
+		public static bool Button(Rect position, string text) { return false; }
+		public static void DrawTexture(Rect position, Texture image) { }
+		public static void EndGroup() { }
+	}
+
+	public sealed class GUILayoutOption { }
+
+	public static class GUILayout
+	{
+		public static void BeginArea(Rect screenRect) { }
+		public static void BeginArea(Rect screenRect, GUIStyle style) { }
+		public static void EndArea() { }
+		public static void Label(string text, params GUILayoutOption[] options) { }
+		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
+		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
+	}
+
+	public static class Gizmos
+	{
+		public static Color color = Color.white;
+		public static Matrix4x4 matrix = Matrix4x4.identity;
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+	}
+
+	/// <summary>A Java class handle; off Android there is no Java, so calls do nothing and answer the default value.</summary>
+	public class AndroidJavaClass
+	{
+		readonly string className;
+		public AndroidJavaClass(string className) { this.className = className; }
+		public void CallStatic(string methodName, params object[] args) { Debug.Log("AndroidJavaClass " + className + "." + methodName + " ignored (not Android)"); }
+		public T CallStatic<T>(string methodName, params object[] args) { CallStatic(methodName, args); return default(T); }
+	}
+}
