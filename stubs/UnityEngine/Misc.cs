@@ -1,6 +1,22 @@
-// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin), Gizmos and AndroidJavaClass: they draw nothing, buttons are never pressed, Java is not there.
+// Stand-in for UnityEngine's Plane (real ray intersection), immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin), Gizmos, Cursor and AndroidJavaClass: GUI draws nothing and its buttons are never pressed, Java is not there.
 namespace UnityEngine
 {
+	/// <summary>The plane through a point with the given normal: Dot(normal, p) + distance == 0.</summary>
+	public struct Plane
+	{
+		public Vector3 normal;
+		public float distance;
+		public Plane(Vector3 inNormal, Vector3 inPoint) { normal = inNormal.normalized; distance = -Vector3.Dot(normal, inPoint); }
+		/// <summary>True when the ray meets the plane ahead of its origin; enter is the distance along the ray (0 when parallel).</summary>
+		public bool Raycast(Ray ray, out float enter)
+		{
+			float along = Vector3.Dot(ray.direction, normal);
+			if (Mathf.Abs(along) < 1e-6f) { enter = 0f; return false; }
+			enter = (-Vector3.Dot(ray.origin, normal) - distance) / along;
+			return enter > 0f;
+		}
+	}
+
 	public class GUIStyleState { public Texture2D background; }
 
 	public class GUIStyle
@@ -45,6 +61,9 @@ namespace UnityEngine
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
+
+	public enum CursorLockMode { None, Locked, Confined }
+	public static class Cursor { public static CursorLockMode lockState; }
 
 	/// <summary>A Java class handle; off Android there is no Java, so calls do nothing and answer the default value.</summary>
 	public class AndroidJavaClass
