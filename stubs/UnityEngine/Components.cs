@@ -250,6 +250,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point, normal;
+		public Vector2 textureCoord;
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
@@ -282,7 +283,9 @@ namespace UnityEngine
 					float t1 = (lo - o) / d, t2 = (hi - o) / d; if (t1 > t2) { var t = t1; t1 = t2; t2 = t; }
 					tmin = Math.Max(tmin, t1); tmax = Math.Min(tmax, t2); if (tmin > tmax) ok = false;
 				}
-				if (ok) hits.Add(new RaycastHit { collider = c, distance = tmin, point = ray.GetPoint(tmin) });
+				if (!ok) continue;
+				Vector3 p = ray.GetPoint(tmin), size = b.size;
+				hits.Add(new RaycastHit { collider = c, distance = tmin, point = p, textureCoord = new Vector2(size.x == 0 ? 0 : (p.x - b.min.x) / size.x, size.y == 0 ? 0 : (p.y - b.min.y) / size.y) });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}

@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using Player;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>Starts the game with its own fresh save and content folders, as a user would.</summary>
+	public sealed class TestGame : IDisposable
+	{
+		public readonly GameHost Host;
+		public readonly StringWriter Output = new StringWriter();
+		public string SaveDir { get { return Host.SaveDir; } }
+		public string ContentDir { get { return Host.ContentDir; } }
+
+		public TestGame(string saveDir = null, string contentDir = null, Action<GameHost> setUp = null)
+		{
+			string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			UnityEngine.Debug.Output = null;
+			Host = new GameHost(saveDir ?? Path.Combine(root, "save"), contentDir ?? Path.Combine(root, "content")) { Out = Output };
+			if (setUp != null) setUp(Host);
+			Host.Start();
+		}
+
+		/// <summary>Runs the typed commands and returns what they printed.</summary>
+		public string Do(params string[] commands)
+		{
+			int start = Output.GetStringBuilder().Length;
+			foreach (var c in commands) Host.Execute(c);
+			return Output.ToString().Substring(start);
+		}
+
+		public string State { get { return Host.State; } }
+		public string Screen() { return string.Join("\n", Host.Screen(true)); }
+
+		public void Dispose() { }
+	}
+}
