@@ -2,7 +2,7 @@
  * Makes sure a SwrveManager exists, loading one from Resources if there is no instance yet. It
  * then initialises analytics with an app id and key chosen by the running platform.
  */
-using DCPI.Platforms.SwrveManager;
+using ALVOVIA.Platforms.SwrveManager;
 using UnityEngine;
 
 public class AnalyticsManager : MonoBehaviour {

@@ -3,7 +3,6 @@
  * identity, the skip-button sprite, an effect index, its animation or movie data, and its theme
  * music.
  */
-using PCBrush;
 using UnityEngine;
 
 public class CharacterData : ScriptableObject

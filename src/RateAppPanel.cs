@@ -6,7 +6,7 @@
  * only relays presses and keeps no state of its own.
  */
 using System;
-using DCPI.Platforms.SwrveManager;
+using ALVOVIA.Platforms.SwrveManager;
 using UnityEngine;
 
 public class RateAppPanel : GuiPanel

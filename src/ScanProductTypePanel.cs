@@ -4,7 +4,7 @@
  * UpdateUI and ClearData hooks.
  */
 using System;
-using DCPI.Platforms.SwrveManager;
+using ALVOVIA.Platforms.SwrveManager;
 using UnityEngine;
 
 public class ScanProductTypePanel : GuiPanel

@@ -10,7 +10,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DCPI.Platforms.SwrveManager;
+using ALVOVIA.Platforms.SwrveManager;
 using PathologicalGames;
 using UnityEngine;
 

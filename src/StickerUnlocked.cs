@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DUCK.Utils;
 
 /// <summary>
 /// Stores date of when character stages are unlocked to create multiple rewards for achievements

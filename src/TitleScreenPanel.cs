@@ -2,7 +2,7 @@
  * Raises OnComplete exactly once, about 0.3 seconds after Start.
  */
 using System;
-using DCPI.Platforms.SwrveManager;
+using ALVOVIA.Platforms.SwrveManager;
 using UnityEngine;
 
 public class TitleScreenPanel : GuiPanel

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ALVOVIA.Platforms;
+using SwrveManager = ALVOVIA.Platforms.SwrveManager;
 using UnityEngine;
 using Vuforia;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Plane (real ray intersection), immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin), Gizmos, Cursor and AndroidJavaClass: GUI draws nothing and its buttons are never pressed, Java is not there.
+// Stand-in for UnityEngine's Plane (real ray intersection), immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin), Gizmos and Cursor: GUI draws nothing and its buttons are never pressed.
 namespace UnityEngine
 {
 	/// <summary>The plane through a point with the given normal: Dot(normal, p) + distance == 0.</summary>
@@ -64,13 +64,4 @@ namespace UnityEngine
 
 	public enum CursorLockMode { None, Locked, Confined }
 	public static class Cursor { public static CursorLockMode lockState; }
-
-	/// <summary>A Java class handle; off Android there is no Java, so calls do nothing and answer the default value.</summary>
-	public class AndroidJavaClass
-	{
-		readonly string className;
-		public AndroidJavaClass(string className) { this.className = className; }
-		public void CallStatic(string methodName, params object[] args) { Debug.Log("AndroidJavaClass " + className + "." + methodName + " ignored (not Android)"); }
-		public T CallStatic<T>(string methodName, params object[] args) { CallStatic(methodName, args); return default(T); }
-	}
 }

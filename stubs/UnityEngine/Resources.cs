@@ -51,9 +51,10 @@ namespace UnityEngine
 				string ext = Path.GetExtension(file).ToLowerInvariant();
 				if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject) && ext == ".json")
 				{
-					var so = (ScriptableObject)ScriptableObject.CreateInstance(type);
+					var so = (ScriptableObject)Activator.CreateInstance(type, true);
 					JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
 					so.name = name;
+					Enable(so, new HashSet<object>());
 					return so;
 				}
 				if (textExt.Contains(ext) && type.IsAssignableFrom(typeof(TextAsset)))
@@ -66,6 +67,16 @@ namespace UnityEngine
 				}
 			}
 			return null;
+		}
+
+		/// <summary>Calls Awake and OnEnable on a loaded asset and the assets it holds, once their data is set, as Unity does.</summary>
+		static void Enable(object o, HashSet<object> seen)
+		{
+			if (o == null || !seen.Add(o)) return;
+			if (o is System.Collections.IList) { foreach (var e in (System.Collections.IList)o) Enable(e, seen); return; }
+			if (!(o is ScriptableObject)) return;
+			foreach (var f in Engine.SerializedFields(o.GetType())) Enable(f.GetValue(o), seen);
+			Engine.CallMessage((Object)o, "Awake"); Engine.CallMessage((Object)o, "OnEnable");
 		}
 
 		/// <summary>Art and prefabs that are not here are blank placeholders of the asked type and name.</summary>
