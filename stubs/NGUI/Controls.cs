@@ -140,7 +140,7 @@ public class SpringPanel : MonoBehaviour
 	public delegate void OnFinished();
 
 	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
+	float strength = 10f;
 	public OnFinished onFinished;
 
 	/// <summary>Springs the object (a draggable panel) to the local position pos; strength is how fast.</summary>

@@ -33,18 +33,21 @@ public class Localization : MonoBehaviour
 
 	void OnDestroy() { if (mInstance == this) mInstance = null; }
 
-	/// <summary>Setting it loads that language's file (from languages, else Resources) and tells every object OnLocalize.</summary>
+	/// <summary>Setting it loads that language's file (from languages, else Resources) and, when the texts changed, tells every object OnLocalize.</summary>
 	public string currentLanguage
 	{
 		get { return mLanguage; }
 		set
 		{
+			if (mLanguage == (value ?? "")) return;
 			mLanguage = value ?? "";
+			bool changed = mDictionary.Count > 0;
 			mDictionary.Clear();
 			TextAsset asset = null;
 			foreach (var a in languages) if (a != null && a.name == mLanguage) asset = a;
 			if (asset == null && mLanguage != "") asset = Resources.Load<TextAsset>(mLanguage);
-			if (asset != null) Load(asset.text);
+			if (asset != null) { Load(asset.text); changed = true; }
+			if (!changed) return;
 			foreach (var go in Engine.SceneObjects())
 				if (go.transform.parent == null && go.activeInHierarchy) go.BroadcastMessage("OnLocalize", SendMessageOptions.DontRequireReceiver);
 		}
