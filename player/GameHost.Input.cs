@@ -29,7 +29,7 @@ namespace Player
 					}
 				case "swipe":
 					{
-						var dirs = new Dictionary<string, Vector2> { { "left", Vector2.left }, { "right", Vector2.right }, { "up", Vector2.up }, { "down", new Vector2(0, -1) } };
+						var dirs = new Dictionary<string, Vector2> { { "left", new Vector2(-1, 0) }, { "right", Vector2.right }, { "up", Vector2.up }, { "down", new Vector2(0, -1) } };
 						Vector2 d;
 						if (!dirs.TryGetValue(arg, out d)) { Out.WriteLine("no direction " + arg); return true; }
 						FingerGestures.HostSwipe(d);

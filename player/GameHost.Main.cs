@@ -11,7 +11,7 @@ namespace Player
 		static readonly string[] MainManagers =
 		{
 			"Data", "GuiManager", "ButtonBar", "PopUpLogic", "Transition", "CharacterManager", "ImageManager",
-			"AchievementManager", "FXManager", "DownloadManager", "Downloader", "AssetBundleFileManager",
+			"AchievementManager", "FXManager", "DownloadManager", "Downloader",
 			"AugmentedRealityManager", "CharIntroRoots", "PosePicker", "ARKitModeManager", "AudioController", "UICamera"
 		};
 
@@ -29,6 +29,9 @@ namespace Player
 				AddRoot(t.Name);
 			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 			camera.AddComponent<Camera>();
+
+			var characters = Root<CharacterManager>();
+			if (characters != null) Set(characters, "_characters", Resources.Load<CharacterList>("CharacterList"));
 
 			var transition = Root<Transition>();
 			if (transition != null)

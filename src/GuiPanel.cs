@@ -109,7 +109,7 @@ public class GuiPanel : MonoBehaviour
 				continue;
 			}
 			tweener.Play(forward);
-			longest = Mathf.Max(longest, tweener.delay + tweener.duration);
+			longest = Mathf.Max(longest, tweener.duration);
 		}
 
 		if (visibility == Visibility.Hidden && gameObject.activeInHierarchy)
