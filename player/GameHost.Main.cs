@@ -45,9 +45,15 @@ namespace Player
 
 		void AfterFill(string scene)
 		{
-			var bar = UnityEngine.Object.FindObjectOfType<ButtonBar>();
-			if (bar == null) return;
-			foreach (var b in new[] { bar.leftButton, bar.rightButton, bar.middleButton }) AddChild<UISprite>(b, "Icon");
+			// ButtonBar shows each button's icon on its "Icon" child.
+			var bar = Root<ButtonBar>();
+			if (bar != null)
+				foreach (var b in new[] { bar.leftButton, bar.rightButton, bar.middleButton }) AddChild<UISprite>(b, "Icon");
+			// The brusher list recenters through its drag panel's UICenterOnChild.
+			var select = Root<SelectBrusherPanel>();
+			if (select != null) Ensure<UICenterOnChild>(select.dragPanel);
 		}
+
+		static T Ensure<T>(Component c) where T : Component { return c.GetComponent<T>() ?? c.gameObject.AddComponent<T>(); }
 	}
 }

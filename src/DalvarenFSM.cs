@@ -1,15 +1,15 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// The app's state machine. Its states are its StateBase children, each named as in AppStates.
 /// ChangeState leaves the current state (DeInit), records it in history and enters the new one
-/// (Init); GoToPreviousState goes back to the last recorded state. It enters Initialize at start.
+/// (Init); GoToPreviousState goes back to the last recorded state.
 /// </summary>
 public class DalvarenFSM : MonoBehaviour
 {
-	[HideInInspector]
-	public StateBase current;
+	public StateBase current { get; private set; }
 
 	public Stack<StateBase> history = new Stack<StateBase>();
 
@@ -21,8 +21,10 @@ public class DalvarenFSM : MonoBehaviour
 		}
 	}
 
-	private void Start()
+	/// <summary>Enters Initialize a frame after start, once every other object of the scene has started.</summary>
+	private IEnumerator Start()
 	{
+		yield return null;
 		ChangeState(AppStates.Initialize);
 	}
 

@@ -14,7 +14,7 @@ using System.Text;
 using System.Xml.Serialization;
 using Image = UnityEngine.UI.Image;
 
-public class Utilities
+public static class Utilities
 {
     public const int AppRateHalfStarsNeeded = 6;
 
@@ -136,7 +136,7 @@ public class Utilities
         return Convert.ToBase64String(encryptedBytes, 0, encryptedBytes.Length);
     }
 
-    public static string DecryptData(string toDecrypt)
+    public static string DecryptData(this string toDecrypt)
     {
         // Null or empty input is returned unchanged instead of being decrypted; any other input
         // must be valid Base64, or Convert.FromBase64String throws a FormatException.
@@ -149,7 +149,7 @@ public class Utilities
         RijndaelManaged rm = CreateRijndaelManaged();
         ICryptoTransform ct = rm.CreateDecryptor();
         byte[] decryptedBytes = ct.TransformFinalBlock(encryptedBytes, 0, encryptedBytes.Length);
-        return System.Text.Encoding.UTF8.GetString(decryptedBytes);
+        return System.Text.Encoding.UTF8.GetString(decryptedBytes).TrimEnd('\0');
     }
 
     public static RijndaelManaged CreateRijndaelManaged()

@@ -1,16 +1,21 @@
 /*
- * Overrides the render queue of this renderer's materials on Awake, taking values from m_queues in
- * material order.
+ * Overrides the render queue of this renderer's materials on Awake, and again whenever
+ * SetRenderQueue is called, taking values from m_queues in material order.
  */
 using UnityEngine;
 
 [AddComponentMenu("Rendering/SetRenderQueue")]
-public class SetRenderQueue : MonoBehaviour
+public class RenderQueueSetter : MonoBehaviour
 {
     [SerializeField]
     protected int[] m_queues = new int[]{3000};
 
     protected void Awake()
+    {
+        SetRenderQueue();
+    }
+
+    public void SetRenderQueue()
     {
         Material[] materials = GetComponent<Renderer>().materials;
         // Pairs materials and queues by index and stops at the shorter list, so extra materials
