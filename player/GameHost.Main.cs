@@ -39,12 +39,13 @@ namespace Player
 				// The transition numbers the game passes (character effect indexes 0 to 10).
 				Set(transition, "transitionTimes", Enumerable.Repeat(1f, 11).ToArray());
 				Set(transition, "transitionSounds", Enumerable.Repeat("", 11).ToArray());
-				Set(transition, "fxTransitions", Enumerable.Range(0, 11).Select(i => AddChild<FXTrigger>(transition, "FX" + i)).ToArray());
+				Set(transition, "fxTransitions", Enumerable.Range(0, 11).Select(i => { var fx = AddChild<FXTrigger>(transition, "FX" + i); Fill(fx, 1); return fx; }).ToArray());
 			}
 		}
 
 		void AfterFill(string scene)
 		{
+			SetUpBrushing();
 			// ButtonBar shows each button's icon on its "Icon" child.
 			var bar = Root<ButtonBar>();
 			if (bar != null)

@@ -12,7 +12,8 @@ namespace UnityEngine
 	/// A manifest bundle's first line is "AssetBundleManifest" and each further line is "bundleName hash"
 	/// (hash: up to 32 hex digits); its asset "AssetBundleManifest" is the manifest of those bundles.
 	/// LoadAsset gives, for a listed name (the full name or the file name without extension, any case),
-	/// a blank placeholder of the asked type, the same one each time; null for a name that is not listed.
+	/// the prefab the host registered under that file name (Resources.Registered) or else a blank
+	/// placeholder of the asked type, the same one each time; null for a name that is not listed.
 	/// </summary>
 	public class AssetBundle : Object
 	{
@@ -40,6 +41,8 @@ namespace UnityEngine
 			return bundle;
 		}
 
+		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, ""); }
+
 		public string[] GetAllAssetNames() { return unloaded ? new string[0] : names.Select(n => n.ToLowerInvariant()).ToArray(); }
 
 		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
@@ -63,6 +66,8 @@ namespace UnityEngine
 		{
 			string assetName = Path.GetFileNameWithoutExtension(listed);
 			if (manifest != null && listed == ManifestName) return type.IsAssignableFrom(typeof(AssetBundleManifest)) ? manifest : null;
+			Object registered;
+			if (Resources.Registered.TryGetValue(assetName, out registered) && registered && type.IsInstanceOfType(registered)) return registered;
 			string ext = Path.GetExtension(listed).ToLowerInvariant();
 			if (type == typeof(Object))
 				type = new[] { ".png", ".jpg", ".jpeg", ".tga", ".psd" }.Contains(ext) ? typeof(Texture2D)

@@ -1,0 +1,57 @@
+// The host's set-up of what the Main scene holds for brushing: the character intro roots, the intro prefabs in the resources bundle, and the fireworks.
+using System;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace Player
+{
+	public partial class GameHost
+	{
+		void SetUpBrushing()
+		{
+			var intro = Root<CharIntroRoots>();
+			if (intro == null) return;
+			// One CharacterRoot per character, each listening to the AR manager for its own.
+			intro.roots = Enum.GetValues(typeof(Character)).Cast<Character>().Select(c =>
+			{
+				var root = AddChild<CharacterRoot>(intro, c.ToString());
+				root.whichChar = c;
+				Fill(root, 1);
+				return root;
+			}).ToArray();
+
+			// The Loading scene (not set up here) leaves the downloaded resources bundle loaded. It holds each
+			// character's intro: a prefab with its CharRef, whose clip plays 8 s; hackDelay ends the intro when
+			// the clip stops, as the clip's end event would.
+			var list = Resources.Load<CharacterList>("CharacterList");
+			if (!AssetBundleFileManager.Instance.HasBundleLoaded())
+			{
+				foreach (var data in list.Characters.Where(d => !d.IsMovie))
+				{
+					var charRef = Asset<CharRef>(data.AnimationPrefab);
+					charRef.hackDelay = true;
+					charRef.characterAnim.clip = new AnimationClip { name = "Intro", length = 8f };
+					Resources.Registered[data.AnimationPrefab] = charRef.gameObject;
+				}
+				string names = string.Join("\n", list.Characters.Select(d => "Assets/AssetBundles/" + d.AnimationPrefab + ".prefab"));
+				AssetBundleFileManager.Instance.SetAssetBundle(AssetBundle.LoadFromMemory(Encoding.UTF8.GetBytes(names)));
+			}
+
+			// The rocket the fireworks show launches.
+			var brushing = Root<BubbleBrushingLogic>();
+			if (brushing != null) brushing.bubbleStuff.fireWorkShow.fireWork = new[] { Asset<FireWork>("FireWork", typeof(Rigidbody)).gameObject };
+		}
+
+		/// <summary>A prefab (an asset outside the scene) with the component, its references filled as a scene's are.</summary>
+		T Asset<T>(string name, params Type[] others) where T : Component
+		{
+			bool was = Engine.creatingAssets;
+			Engine.creatingAssets = true;
+			var c = new GameObject(name, others).AddComponent<T>();
+			Fill(c, 1);
+			Engine.creatingAssets = was;
+			return c;
+		}
+	}
+}
