@@ -54,7 +54,9 @@ namespace Player
 				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) yield return "text " + t.name + ": " + label.text;
 				var sprite = t.GetComponent<UISprite>();
 				if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) yield return "sprite " + t.name + ": " + sprite.spriteName;
-				if (t.GetComponent<GuiButton>() != null) yield return "button " + t.name;
+				if (t.GetComponent<GuiButton>() != null || t.GetComponent<UIEventListener>() != null) yield return "button " + t.name;
+				var input = t.GetComponent<UIInput>();
+				if (input != null) yield return "input " + t.name + ": " + input.value;
 			}
 		}
 	}

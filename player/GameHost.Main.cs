@@ -51,7 +51,58 @@ namespace Player
 				foreach (var b in new[] { bar.leftButton, bar.rightButton, bar.middleButton }) AddChild<UISprite>(b, "Icon");
 			// The brusher list recenters through its drag panel's UICenterOnChild.
 			var select = Root<SelectBrusherPanel>();
-			if (select != null) Ensure<UICenterOnChild>(select.dragPanel);
+			if (select != null)
+			{
+				Ensure<UICenterOnChild>(select.dragPanel);
+				select.brusherPanel.gameObject.SetActive(false); // the template the list clones
+			}
+			SetUpCharacters();
+			// The age gate's number buttons 1 to 9, each named by its number.
+			var gate = Root<AgeGatePanel>();
+			if (gate != null)
+				gate.numButtons = Enumerable.Range(1, 9).Select(i => { var b = AddChild<GuiButton>(gate, i.ToString()); b.index = i; return b; }).ToArray();
+			// The effects FXManager spawns by name, each a particle system.
+			foreach (var fx in new[] { "FX_StarBurst", "FX_SquareButton_Single", "FX_WideButton01_Single", "FX_CircleFlash_Small", "FX_CircleFlash_Large", "FX_FullParticle_Star", "FX_FullParticle_Streeks", "FX_HalfParticle" })
+				PathologicalGames.PoolManager.Pools["FX"].prefabs[fx] = Prefab(fx, typeof(ParticleSystem));
+		}
+
+		/// <summary>
+		/// The content the scene holds for each character: the carousel's buttons, the pose cut-outs
+		/// (three poses each) with their atlases and materials, and the pooled cut-out prefabs.
+		/// </summary>
+		void SetUpCharacters()
+		{
+			var characters = Enum.GetValues(typeof(Character)).Cast<Character>().ToList();
+			var panelA = Root<EditBrusherPanelA>();
+			if (panelA != null)
+			{
+				var slider = panelA.slider;
+				Ensure<Rigidbody>(slider);
+				slider.logos = new[] { "DisneyLogo", "AvengersLogo", "StarWarsLogo" }.Select(n => AddChild<UISprite>(panelA, n)).ToArray();
+				foreach (var c in characters)
+				{
+					var button = AddChild<ImageSliderButton>(slider, Utilities.ToAvatarString(c) + "Button");
+					Fill(button, 1);
+					button.character = c;
+					button.frontSprite.spriteName = AvatarHelper.GetCharacterCircleSpriteName(Utilities.ToAvatarString(c), 0);
+					slider.Buttons.Add(button);
+				}
+				var flyOut = slider.flyOut;
+				foreach (var b in new[] { flyOut.button1, flyOut.button2, flyOut.button3 }) Ensure<UISprite>(b);
+			}
+			var picker = Root<PosePicker>();
+			if (picker == null) return;
+			picker.curPose = null; // no pose is shown until one is picked
+			var avatars = characters.Select(Utilities.ToAvatarString).Distinct().ToList();
+			picker.atlas = avatars.Select(a => a + "_Atlas").ToArray();
+			picker.poseMaterials = picker.atlas.Select(a => new Material((Shader)null) { name = a }).ToArray();
+			picker.textures = new Texture2D[picker.atlas.Length];
+			picker.cutPoses = avatars.SelectMany(a => new[] { a + "A", a + "B", a + "C" }).ToArray();
+			picker.poseHolder.poses = picker.cutPoses.Select(n => (Renderer)AddChild<MeshRenderer>(picker.poseHolder, n)).ToArray();
+			foreach (var pose in picker.poseHolder.poses) Ensure<RenderQueueSetter>(pose);
+			foreach (var a in avatars)
+				foreach (var cut in new[] { "A_Cut", "B_Cut", "C_Cut" })
+					PathologicalGames.PoolManager.Pools["CutPose"].prefabs[a + cut] = Prefab(a + cut, typeof(MeshRenderer), typeof(RenderQueueSetter));
 		}
 
 		static T Ensure<T>(Component c) where T : Component { return c.GetComponent<T>() ?? c.gameObject.AddComponent<T>(); }

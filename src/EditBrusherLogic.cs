@@ -112,8 +112,8 @@ public class EditBrusherLogic : StateBase
 
         var name = editBrusherPanelB.input.value;
         Data.Runtime.currentBrusher.name = Utilities.EncryptData(string.IsNullOrEmpty(name) ? Localization.instance.Get("NewBrusher") : name);
-        Data.Instance.Save();
         Data.Runtime.currentBrusher.wasSaved = true;
+        Data.Instance.Save();
 
         if (_lastState == AppStates.Home) { Transition.says.Go(AppStates.Home); }
         else { Transition.says.Go(AppStates.BrushOrScan); }
@@ -272,6 +272,7 @@ public class EditBrusherLogic : StateBase
         Singleton<ButtonBar>.Instance.OnDeleteButtonClicked += HandleOnDeleteButtonClicked;
         Singleton<ButtonBar>.Instance.OnSkipButtonClicked += HandleOnSaveButtonClicked;
         editBrusherPanelA.slider.OnImageVariantSelected += HandleCharacterPoseSelected;
+        editBrusherPanelA.slider.OnToggleFlyOut += HandleToggleFlyOut;
         editBrusherPanelB.OnSaveButtonClicked += HandleOnSaveButtonClicked;
         ageGatePanel.OnSuccess += HandleOnAgeGateSuccess;
         ageGatePanel.OnFailure += HandleOnAgeGateFailure;
@@ -286,6 +287,7 @@ public class EditBrusherLogic : StateBase
         Singleton<ButtonBar>.Instance.OnDeleteButtonClicked -= HandleOnDeleteButtonClicked;
         Singleton<ButtonBar>.Instance.OnSkipButtonClicked -= HandleOnSaveButtonClicked;
         editBrusherPanelA.slider.OnImageVariantSelected -= HandleCharacterPoseSelected;
+        editBrusherPanelA.slider.OnToggleFlyOut -= HandleToggleFlyOut;
         editBrusherPanelB.OnSaveButtonClicked -= HandleOnSaveButtonClicked;
         ageGatePanel.OnSuccess -= HandleOnAgeGateSuccess;
         ageGatePanel.OnFailure -= HandleOnAgeGateFailure;

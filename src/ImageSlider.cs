@@ -88,7 +88,7 @@ public class ImageSlider : MonoBehaviour
         _sortedButtons = new List<ImageSliderButton>(Buttons);
 
 		// remove any unavailable characters from the list of characters to use
-		Character[] unavailableCharacters = Utilities.GetUnavailableCharacters();
+		Character[] unavailableCharacters = Utilities.GetUnavailableCharacters().ToArray();
 		foreach (Character toRemove in unavailableCharacters)
 		{
 			// if character is unlocked, leave it in

@@ -40,6 +40,8 @@ namespace UnityEngine
 			return bundle;
 		}
 
+		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, null); }
+
 		public string[] GetAllAssetNames() { return unloaded ? new string[0] : names.Select(n => n.ToLowerInvariant()).ToArray(); }
 
 		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
