@@ -599,7 +599,7 @@ public class UniflowGallery : MonoBehaviour
 			var fPlane = new Plane(f3GalleryLookAxis.normalized, m_rCachedTransform.position);
 			
 			float f1FollowRayToPlaneIntersection;
-			float f1FollowRayPrevToPlaneIntersection;
+			float f1FollowRayPrevToPlaneIntersection = 0;
 			
 			bool bIntersections = ((fPlane.Raycast(rFollowRay, out f1FollowRayToPlaneIntersection)
 								    == true)
