@@ -12,12 +12,12 @@ public class PopupCameraPermission : GuiPanel
     }
 
 
-    protected virtual void OnShown()
+    protected override void OnShown()
     {
         
     }
 
-    protected virtual void OnHidden()
+    protected override void OnHidden()
     {
         
     }
