@@ -538,6 +538,7 @@ public class UniflowGallery : MonoBehaviour
 		
 		rNewThumbnail.transform.localPosition = ThumbnailLocalPositionFromIndex(a_iIndex);
 		rNewThumbnail.transform.localRotation = a_rThumbnailPrefab.transform.rotation;
+		rThumbnailComponent.Init(this, a_iIndex, ms_oZoomedThumbnailMaterial);
 			
 		m_rThumbnails.Add(rThumbnailComponent);
 		
