@@ -12,8 +12,12 @@ namespace Player
 		{
 			"Data", "GuiManager", "ButtonBar", "PopUpLogic", "Transition", "CharacterManager", "ImageManager",
 			"AchievementManager", "FXManager", "DownloadManager", "Downloader",
-			"AugmentedRealityManager", "CharIntroRoots", "PosePicker", "ARKitModeManager", "AudioController", "UICamera"
+			"AugmentedRealityManager", "CharIntroRoots", "PosePicker", "ARKitModeManager", "AudioController", "UICamera",
+			"LanguageSet", "FontManager", "LocalizationToggle", "AnalyticsManager"
 		};
+
+		/// <summary>The languages in the order FontManager reads its font names.</summary>
+		static readonly string[] FontLanguages = { "English", "French", "Spanish", "Chinese", "Portuguese", "Italian", "German", "Russian", "Thai", "Korean", "ChineseSimplified", "ChineseTraditional" };
 
 		void SetUpMain()
 		{
@@ -32,6 +36,19 @@ namespace Player
 
 			var characters = Root<CharacterManager>();
 			if (characters != null) Set(characters, "_characters", Resources.Load<CharacterList>("CharacterList"));
+
+			// The language files shipped in Resources, which the L key steps through.
+			Localization.instance.languages = new[] { "English", "French" }.Select(l => Resources.Load<TextAsset>(l)).ToArray();
+
+			// A regular and a title font per language, each a blank placeholder font in Resources/Fonts.
+			var fonts = Root<FontManager>();
+			fonts.regularFonts = FontLanguages.Select(l => l + "Regular").ToArray();
+			fonts.titleFonts = FontLanguages.Select(l => l + "Title").ToArray();
+			foreach (var font in fonts.regularFonts.Concat(fonts.titleFonts)) Prefab<UIFont>("Fonts/" + font);
+
+			// The gallery asset's prefabs: a thumbnail quad (its collider comes with UniflowThumbnail) and the zoom background quad.
+			Prefab<MeshRenderer>(UniflowGallery.mc_oThumbnailPrefabPath).gameObject.AddComponent<UniflowThumbnail>();
+			Prefab<MeshRenderer>(UniflowGallery.mc_oBackgroundPrefabPath).gameObject.AddComponent<UniflowZoomBackground>();
 
 			var transition = Root<Transition>();
 			if (transition != null)

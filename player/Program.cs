@@ -8,14 +8,16 @@ namespace Player
 	{
 		public static int Main(string[] args)
 		{
-			string save = Path.Combine(Path.GetTempPath(), "game-save"), content = Path.Combine(Path.GetTempPath(), "game-content");
+			string save = Path.Combine(Path.GetTempPath(), "game-save"), content = Path.Combine(Path.GetTempPath(), "game-content"), culture = null;
 			for (int i = 0; i + 1 < args.Length; i++)
 			{
 				if (args[i] == "--save") save = args[++i];
 				else if (args[i] == "--content") content = args[++i];
+				else if (args[i] == "--culture") culture = args[++i];
 			}
 			UnityEngine.Debug.Output = Environment.GetEnvironmentVariable("GAME_LOG") == "1" ? Console.Error : null;
 			var host = new GameHost(save, content);
+			if (culture != null) host.Culture = culture;
 			host.Start();
 			Console.WriteLine(string.Join(Environment.NewLine, host.Screen(true)));
 			string line;
