@@ -538,6 +538,7 @@ public class UniflowGallery : MonoBehaviour
 		
 		rNewThumbnail.transform.localPosition = ThumbnailLocalPositionFromIndex(a_iIndex);
 		rNewThumbnail.transform.localRotation = a_rThumbnailPrefab.transform.rotation;
+		rThumbnailComponent.Init(this, a_iIndex, ms_oZoomedThumbnailMaterial);
 			
 		m_rThumbnails.Add(rThumbnailComponent);
 		
@@ -599,7 +600,7 @@ public class UniflowGallery : MonoBehaviour
 			var fPlane = new Plane(f3GalleryLookAxis.normalized, m_rCachedTransform.position);
 			
 			float f1FollowRayToPlaneIntersection;
-			float f1FollowRayPrevToPlaneIntersection;
+			float f1FollowRayPrevToPlaneIntersection = 0;
 			
 			bool bIntersections = ((fPlane.Raycast(rFollowRay, out f1FollowRayToPlaneIntersection)
 								    == true)
