@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources, TextAsset, SceneManager and Input: resources from src/Resources copied beside the binaries, prefabs the host registers, blank placeholders for missing art.
+// Stand-in for UnityEngine.Resources, TextAsset, JsonUtility and SceneManager: resources from src/Resources copied beside the binaries, prefabs the host registers, blank placeholders for missing art.
 using System;
 using System.Collections.Generic;
 using System.IO;

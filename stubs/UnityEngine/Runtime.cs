@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Time, Debug, PlayerPrefs, Application, Screen, SystemInfo, Input and the attributes.
+// Stand-in for UnityEngine's Time, Debug, PlayerPrefs, Application, Screen, SystemInfo and the attributes.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,1 +1,0 @@
-namespace UnityEngine{} namespace UnityEngine.UI{} namespace UnityEngine.Video{} namespace UnityEngine.Events{} namespace UnityEngine.SceneManagement{} namespace UnityEngine.Networking{} namespace UnityEngine.EventSystems{}
