@@ -1,7 +1,6 @@
-// The host's set-up of what the Main scene holds for brushing: the character intro roots, the intro prefabs in the resources bundle, and the fireworks.
+// The host's set-up of what the Main scene holds for brushing: the character intro roots, the intro prefabs of the resources bundle, and the fireworks.
 using System;
 using System.Linq;
-using System.Text;
 using UnityEngine;
 
 namespace Player
@@ -21,21 +20,15 @@ namespace Player
 				return root;
 			}).ToArray();
 
-			// The Loading scene (not set up here) leaves the downloaded resources bundle loaded. It holds each
-			// character's intro: a prefab with its CharRef, whose clip plays 8 s; hackDelay ends the intro when
-			// the clip stops, as the clip's end event would.
-			var list = Resources.Load<CharacterList>("CharacterList");
-			if (!AssetBundleFileManager.Instance.HasBundleLoaded())
+			// Each character's intro in the resources bundle (a test lists it in <content>/resourcesbundle) is a
+			// prefab with its CharRef, whose clip plays 8 s; hackDelay ends the intro when the clip stops, as the
+			// clip's end event would.
+			foreach (var data in Resources.Load<CharacterList>("CharacterList").Characters.Where(d => !d.IsMovie))
 			{
-				foreach (var data in list.Characters.Where(d => !d.IsMovie))
-				{
-					var charRef = Asset<CharRef>(data.AnimationPrefab);
-					charRef.hackDelay = true;
-					charRef.characterAnim.clip = new AnimationClip { name = "Intro", length = 8f };
-					Resources.Registered[data.AnimationPrefab] = charRef.gameObject;
-				}
-				string names = string.Join("\n", list.Characters.Select(d => "Assets/AssetBundles/" + d.AnimationPrefab + ".prefab"));
-				AssetBundleFileManager.Instance.SetAssetBundle(AssetBundle.LoadFromMemory(Encoding.UTF8.GetBytes(names)));
+				var charRef = Asset<CharRef>(data.AnimationPrefab);
+				charRef.hackDelay = true;
+				charRef.characterAnim.clip = new AnimationClip { name = "Intro", length = 8f };
+				Resources.Registered[data.AnimationPrefab] = charRef.gameObject;
 			}
 
 			// The rocket the fireworks show launches.

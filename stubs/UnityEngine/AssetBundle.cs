@@ -41,7 +41,7 @@ namespace UnityEngine
 			return bundle;
 		}
 
-		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, ""); }
+		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, null); }
 
 		public string[] GetAllAssetNames() { return unloaded ? new string[0] : names.Select(n => n.ToLowerInvariant()).ToArray(); }
 
