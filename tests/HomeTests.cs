@@ -1,46 +1,132 @@
 using System;
+using System.IO;
 using System.Linq;
-using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
 	public class HomeTests
 	{
-		readonly ITestOutputHelper log;
-		public HomeTests(ITestOutputHelper log) { this.log = log; }
+		static readonly string HalfOfDay = DateTime.Now.Hour < 12 ? "Morning" : "Evening";
 
-		/// <summary>A second start of the game on a save holding the brusher Ann, at SelectBrusher.</summary>
-		public static System.IO.StringWriter Dbg = new System.IO.StringWriter();
-		static TestGame WithBrusher()
+		/// <summary>A new brusher Ann added through EditBrusher, which goes on to BrushOrScan; the content folder's resources bundle holds Mickey's intro.</summary>
+		static TestGame WithBrusher(bool trainingMode = false)
 		{
-			string save;
-			using (var first = new TestGame())
-			{
-				first.Do("tap SingleButton", "tap okayButton");
-				var b = new Brusher { startDate = DateTime.Now, hasPromptedPurchased = true };
-				b.SetDefaultCharacterUnlock();
-				b.name = Utilities.EncryptData("Ann");
-				b.wasSaved = true;
-				Data.Runtime.AddNewBrusher(b);
-				Data.Instance.Save();
-				save = first.SaveDir;
-			}
-			return new TestGame(save, null, h => UnityEngine.Debug.Output = Dbg);
+			var game = new TestGame(null, null, h => File.WriteAllText(Path.Combine(h.ContentDir, "resourcesbundle"), "Assets/AssetBundles/Intro_MICKEY.prefab"));
+			game.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton");
+			Assert.Equal("BrushOrScan", game.State);
+			Data.Persistent.isTrainingMode = trainingMode;
+			return game;
 		}
 
+		/// <summary>Taps brush, skips the intro and waits until the stopwatch has started and the pause button shows.</summary>
+		static void StartBrushing(TestGame game)
+		{
+			game.Do("tap brushButton", "wait 2");
+			Assert.Equal("CharacterIntro", game.State);
+			game.Do("tap Skip", "wait 8");
+			Assert.Equal("BubbleBrushing", game.State);
+		}
+
+		static CalendarEntry Today { get { return Data.Runtime.currentBrusher.calendar.LastOrDefault(); } }
+
 		[Fact]
-		public void Explore()
+		public void AFullSessionRunsTwoMinutesThenRecordsTodaysBrushingAndOkGoesToCelebrate()
 		{
 			using (var game = WithBrusher())
 			{
-				var dbg = Dbg;
-				log.WriteLine(game.Screen());
-				Data.Runtime.currentBrusher = Data.Persistent.brushers[0]; Transition.says.Go(AppStates.BrushOrScan);
-				log.WriteLine(game.Do("wait 2", "screen", "tap brushButton", "wait 3", "screen", "tap Skip", "wait 6", "screen", "tap Pause", "screen", "tap resumeButton", "wait 130", "screen", "tap okayButton", "screen"));
-				log.WriteLine(string.Join("\n", Engine.SceneObjects().Where(o => o.activeInHierarchy && o.transform.parent != null && o.transform.parent.name == "grid").Select(o => o.name)));
-				log.WriteLine(dbg.ToString());
+				StartBrushing(game);
+				game.Do("wait 62");
+				Assert.Contains("panel: WatchHandler", game.Screen());
+				Assert.False(Today.morning || Today.evening);
+				game.Do("wait 60");
+				Assert.Contains("button okayButton", game.Screen());
+				Assert.True(HalfOfDay == "Morning" ? Today.morning && !Today.evening : Today.evening && !Today.morning);
+				Assert.Single(Data.Runtime.currentBrusher.stickerUnlocks, s => s.achieveIndex < 0);
+				Assert.Equal(Today.morning, StateStorage.LoadData<PersistentData>(Data.PersistentKey, true).brushers.Single().calendar.Single().morning);
+				game.Do("tap okayButton");
+				Assert.Equal("Celebrate", game.State);
+			}
+		}
+
+		[Fact]
+		public void TrainingModeRunsOneMinuteAfterTheIntroEndsByItself()
+		{
+			using (var game = WithBrusher(trainingMode: true))
+			{
+				game.Do("tap brushButton", "wait 10");
+				Assert.Equal("BubbleBrushing", game.State);
+				Assert.Contains("text minLabel: 01", game.Screen());
+				game.Do("wait 70");
+				Assert.Contains("button okayButton", game.Screen());
+				Assert.NotNull(Today);
+			}
+		}
+
+		[Fact]
+		public void PauseHoldsTheStopwatchUntilResume()
+		{
+			using (var game = WithBrusher())
+			{
+				StartBrushing(game);
+				game.Do("tap Pause");
+				string paused = game.Screen();
+				Assert.Contains("panel: PausePanel", paused);
+				game.Do("wait 5");
+				Assert.Equal(paused, game.Screen());
+				game.Do("tap resumeButton", "wait 5");
+				Assert.DoesNotContain("PausePanel", game.Screen());
+				Assert.NotEqual(paused.Split('\n').First(l => l.Contains("secLabel")), game.Screen().Split('\n').First(l => l.Contains("secLabel")));
+			}
+		}
+
+		[Fact]
+		public void RestartFromPauseStartsTheCountdownAndStopwatchOver()
+		{
+			using (var game = WithBrusher())
+			{
+				StartBrushing(game);
+				game.Do("wait 20", "tap Pause", "tap restartButton");
+				string screen = game.Screen();
+				Assert.DoesNotContain("PausePanel", screen);
+				Assert.Contains("text minLabel: 02", screen);
+				Assert.Contains("text secLabel: 00", screen);
+				game.Do("wait 130");
+				Assert.Contains("button okayButton", game.Screen());
+			}
+		}
+
+		[Fact]
+		public void BrushingAgainInTheSameHalfOfTheDayShowsTheAlreadyBrushedPopup()
+		{
+			using (var game = WithBrusher())
+			{
+				Data.Runtime.currentBrusher.Brush();
+				game.Do("tap brushButton");
+				Assert.Equal("BrushOrScan", game.State);
+				Assert.Contains("AlreadyBrushed" + HalfOfDay, game.Screen());
+			}
+		}
+
+		[Fact]
+		public void BrusherCalendarRules()
+		{
+			using (var game = WithBrusher())
+			{
+				var brusher = Data.Runtime.currentBrusher;
+				Assert.Equal(0, brusher.CurrentDay);
+				brusher.startDate = DateTime.Now.AddDays(-3);
+				Assert.Equal(3, brusher.CurrentDay);
+
+				// Yesterday's entry is kept and today's is a new one; brushing marks today's half of the day once.
+				brusher.calendar.Add(new CalendarEntry { date = DateTime.Now.AddDays(-1), morning = true, evening = true });
+				brusher.Brush();
+				brusher.Brush();
+				Assert.Equal(2, brusher.calendar.Count);
+				Assert.Same(brusher.TodayProgress, Today);
+				Assert.Equal(DateTime.Now.Hour < 12, Today.morning);
+				Assert.Equal(DateTime.Now.Hour >= 12, Today.evening);
+				Assert.Equal(1, brusher.AppRateCounter);
 			}
 		}
 	}
