@@ -61,6 +61,31 @@ namespace Player
 			var gate = Root<AgeGatePanel>();
 			if (gate != null)
 				gate.numButtons = Enumerable.Range(1, 9).Select(i => { var b = AddChild<GuiButton>(gate, i.ToString()); b.index = i; return b; }).ToArray();
+			// The how-to videos: each thumbnail takes touches through its collider, each player has its
+			// file's URL, and the skip button under the video camera calls VideoSkip.OnSkipVideo.
+			var settings = Root<SettingsLogic>();
+			if (settings != null)
+			{
+				foreach (var v in new[] { settings.settingsPanel.videoA, settings.settingsPanel.videoB, settings.settingsPanel.videoC }) Ensure<BoxCollider>(v.transform);
+				settings.VideoA.url = "https://videos.example/HowToVideoA.mp4";
+				settings.VideoB.url = "https://videos.example/HowToVideoB.mp4";
+				settings.VideoC.url = "https://videos.example/HowToVideoC.mp4";
+				settings.VideoSkip.transform.SetParent(settings.VideoCameraObj.transform, false);
+				UIEventListener.Get(settings.VideoSkip.gameObject).onClick += go => settings.VideoSkip.OnSkipVideo();
+			}
+			// The slot prefab the dentist rewards panel clones, its label the "DisplayText" child it scales.
+			var rewards = Root<DentistRewardsPanel>();
+			if (rewards != null)
+			{
+				var slot = Prefab("DentistRewardSlot", typeof(DentistRewardSlot)).GetComponent<DentistRewardSlot>();
+				Engine.creatingAssets = true;
+				Set(slot, "labelText", AddChild<UILabel>(slot, "DisplayText"));
+				Fill(slot, 1);
+				Engine.creatingAssets = false;
+				Set(rewards, "dentistRewardSlotPrefab", slot.gameObject);
+			}
+			// The menu music loops until it is stopped.
+			AudioController.Items["Main Menu"] = new AudioItem { Category = "Music", Loop = true };
 			// The effects FXManager spawns by name, each a particle system.
 			foreach (var fx in new[] { "FX_StarBurst", "FX_SquareButton_Single", "FX_WideButton01_Single", "FX_CircleFlash_Small", "FX_CircleFlash_Large", "FX_FullParticle_Star", "FX_FullParticle_Streeks", "FX_HalfParticle" })
 				PathologicalGames.PoolManager.Pools["FX"].prefabs[fx] = Prefab(fx, typeof(ParticleSystem));

@@ -35,7 +35,7 @@ namespace UnityEngine
 		{
 			objects.Clear(); liveScriptables.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
 			FrameCount = 0; Time.Reset(); creatingAssets = false; loadingScene = false; PendingScene = null; CurrentScene = "";
-			Input.Reset();
+			Input.Reset(); Application.ResetQuit();
 		}
 
 		internal static void Register(GameObject go) { objects.Add(go); }

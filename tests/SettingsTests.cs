@@ -1,0 +1,156 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class SettingsTests
+	{
+		static readonly string[] Numbers = { "", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
+
+		/// <summary>Opens Settings from SelectBrusher and reads the numbers the age gate asks for.</summary>
+		static int[] OpenSettings(TestGame game)
+		{
+			if (game.State == "Initialize") game.Do("tap SingleButton", "tap okayButton");
+			game.Do("tap Settings");
+			Assert.Equal("Settings", game.State);
+			string shown = game.Screen().Split('\n').Single(l => l.Contains("numDisplay: ")).Split(": ")[1];
+			return shown.Split(", ").Select(n => Array.IndexOf(Numbers, n)).ToArray();
+		}
+
+		static void PassGate(TestGame game)
+		{
+			foreach (int n in OpenSettings(game)) game.Do("tap " + n);
+			Assert.Contains("panel: SettingsPanel", game.Screen());
+		}
+
+		static SettingsLogic Logic { get { return Resources.FindObjectsOfTypeAll<SettingsLogic>().Single(); } }
+
+		[Fact]
+		public void TheGateFailsOnAWrongNumberAfterRightOnesAndPassesOnTheRightPattern()
+		{
+			using (var game = new TestGame())
+			{
+				int[] pattern = OpenSettings(game);
+				game.Do("tap " + pattern[0], "tap " + pattern[1], "tap " + (pattern[2] % 9 + 1));
+				Assert.Equal("SelectBrusher", game.State);
+				Assert.False(Data.Runtime.parentMode);
+				PassGate(game);
+				Assert.True(Data.Runtime.parentMode);
+				Assert.NotEqual("", PlayerPrefs.GetString("PARENT_MODE_ENTERED", ""));
+			}
+		}
+
+		[Fact]
+		public void MusicOffStopsTheMenuMusicAndStaysOffAfterARestart()
+		{
+			string save;
+			using (var game = new TestGame())
+			{
+				PassGate(game);
+				Assert.True(AudioController.IsPlaying("Main Menu"));
+				game.Do("tap musicButton", "tap Back");
+				Assert.False(AudioController.IsPlaying("Main Menu"));
+				save = game.SaveDir;
+			}
+			using (var game = new TestGame(save))
+			{
+				Assert.False(Data.Persistent.isMusicPlaying);
+				Assert.False(AudioController.IsPlaying("Main Menu"));
+			}
+		}
+
+		[Fact]
+		public void TrainingModeIsSetAndKeptAfterARestart()
+		{
+			string save;
+			using (var game = new TestGame())
+			{
+				PassGate(game);
+				game.Do("tap trainingModeButton", "tap Back");
+				save = game.SaveDir;
+			}
+			using (var game = new TestGame(save))
+			{
+				Assert.True(Data.Persistent.isTrainingMode);
+				PassGate(game);
+				Assert.Contains("trainingButtonText:   [AAFFAA]On", game.Screen());
+			}
+		}
+
+		[Fact]
+		public void ALinkOpensOnlyAfterTheConfirmationInTheCurrentLanguage()
+		{
+			using (var game = new TestGame())
+			{
+				try
+				{
+					PassGate(game);
+					Localization.instance.currentLanguage = "French";
+					game.Do("tap legalDisclaimerButton");
+					Assert.Empty(Application.OpenedUrls);
+					game.Do("tap OkButton");
+					Assert.Equal("https://privacy.example/privacy-policy-translations/french", Application.OpenedUrls.Single());
+				}
+				finally { Localization.instance.currentLanguage = ""; }
+			}
+		}
+
+		[Fact]
+		public void AHowToVideoPlaysWithoutTheMenuMusicAndSkipEndsIt()
+		{
+			using (var game = new TestGame())
+			{
+				Directory.CreateDirectory(Path.Combine(game.ContentDir, "videos.example"));
+				File.WriteAllText(Path.Combine(game.ContentDir, "videos.example", "HowToVideoB.mp4"), "");
+				PassGate(game);
+				game.Do("tap introVideoButton", "tap videoB");
+				Assert.True(Logic.VideoB.enabled && Logic.VideoCameraObj.activeSelf);
+				Assert.False(AudioController.IsPlaying("Main Menu"));
+				game.Do("tap VideoSkip");
+				Assert.False(Logic.VideoB.enabled || Logic.VideoCameraObj.activeSelf);
+				Assert.True(AudioController.IsPlaying("Main Menu"));
+			}
+		}
+
+		[Fact]
+		public void ADentistRewardGivesTheBrusherThatAchievementAndStickerAndCelebrates()
+		{
+			string save;
+			using (var game = new TestGame())
+			{
+				game.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton");
+				save = game.SaveDir;
+			}
+			using (var game = new TestGame(save))
+			{
+				PassGate(game);
+				game.Do("tap dentistRewardsButton", "wait 1", "tap Back", "wait 1");
+				Assert.Equal("Settings", game.State);
+				game.Do("tap dentistRewardsButton", "wait 1", "tap nextAchieveButton", "tap okButton", "wait 2");
+				Assert.Equal("Celebrate", game.State);
+				var brusher = Data.Persistent.brushers.Single();
+				Assert.Equal((int)DentistReward.FirstAppt, brusher.dentistRewards.Single().identifier);
+				Assert.Contains(brusher.stickerUnlocks, s => s.isDentistReward && s.achievementID == (int)DentistReward.FirstAppt);
+			}
+		}
+
+		[Fact]
+		public void BackClosesTheHelpPanelThenReturnsToTheStateSettingsWasOpenedFrom()
+		{
+			using (var game = new TestGame())
+			{
+				PassGate(game);
+				game.Do("tap appHelpButton");
+				Assert.True(Logic.settingsPanel.appHelpPanel.activeSelf);
+				game.Do("tap Back");
+				Assert.Equal("Settings", game.State);
+				Assert.True(Logic.settingsPanel.mainPanel.activeSelf && !Logic.settingsPanel.appHelpPanel.activeSelf);
+				game.Do("tap Back", "wait 1");
+				Assert.Equal("SelectBrusher", game.State);
+			}
+		}
+	}
+}
