@@ -1,4 +1,4 @@
-// The host's set-up of what the Main scene holds for brushing: the character intro roots, the intro prefabs of the resources bundle, and the fireworks.
+// The host's set-up of what the Main scene holds for Home and brushing: the character intro roots, the intro prefabs of the resources bundle, the Home panel's glint and the fireworks.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -30,6 +30,10 @@ namespace Player
 				charRef.characterAnim.clip = new AnimationClip { name = "Intro", length = 8f };
 				Resources.Registered[data.AnimationPrefab] = charRef.gameObject;
 			}
+
+			// The Home panel's glint, a tween of the scene (UITweener is abstract).
+			var home = Root<HomePanel>();
+			if (home != null) home.glintTween = AddChild<TweenAlpha>(home, "glintTween");
 
 			// The rocket the fireworks show launches.
 			var brushing = Root<BubbleBrushingLogic>();

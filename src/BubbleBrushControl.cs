@@ -5,10 +5,11 @@ using UnityEngine;
 /// <summary>
 /// Runs one bubble-brushing session for BubbleBrushingLogic: initCountDown seconds after Init the
 /// 3-2-1 countdown plays, then the stopwatch runs (two minutes, one in training mode) and the clock
-/// moves aside, to the left and then to the right for each quarter of the mouth. When the watch
-/// runs out, or the brushing is skipped, the brushing is recorded on the current brusher with its
-/// sticker and any achievement of the day, the watch leaves, the fireworks show starts and the end
-/// panel follows. Pausing holds the countdown and the watch; RestartThis starts over.
+/// moves aside for each quarter of the brushing, to the left, the right, the left and the right.
+/// When the watch runs out, or the brushing is skipped, the brushing is recorded on the current
+/// brusher with its sticker and any achievement of the day, the watch leaves, the fireworks show
+/// starts and the end panel follows. Pausing holds the countdown and the watch; RestartThis starts
+/// the session over.
 /// </summary>
 public class BubbleBrushControl : MonoBehaviour
 {
@@ -25,7 +26,8 @@ public class BubbleBrushControl : MonoBehaviour
 	public WatchHandler watch;
 	public BubbleCountDown countDown;
 	public FireWorkSpawner fireWorkShow;
-	public float celebPanelDelay = 3f;
+
+	const float CelebPanelDelay = 3f;
 
 	public void Init()
 	{
@@ -42,6 +44,7 @@ public class BubbleBrushControl : MonoBehaviour
 
 	public void RestartThis()
 	{
+		ResumeAnim();
 		StopSession();
 		if (OnResetClock != null)
 		{
@@ -156,7 +159,7 @@ public class BubbleBrushControl : MonoBehaviour
 
 	IEnumerator ShowCelebPanel()
 	{
-		yield return new WaitForSeconds(celebPanelDelay);
+		yield return new WaitForSeconds(CelebPanelDelay);
 		if (OnShowCelebPanel != null)
 		{
 			OnShowCelebPanel();

@@ -9,10 +9,10 @@ namespace Game.Tests
 	{
 		static readonly string HalfOfDay = DateTime.Now.Hour < 12 ? "Morning" : "Evening";
 
-		/// <summary>A new brusher Ann added through EditBrusher, which goes on to BrushOrScan; the content folder's resources bundle holds Mickey's intro.</summary>
+		/// <summary>A new brusher Ann added through EditBrusher, which goes on to BrushOrScan; the content folder's resources bundle holds Mickey's and Jack's intros.</summary>
 		static TestGame WithBrusher(bool trainingMode = false)
 		{
-			var game = new TestGame(null, null, h => File.WriteAllText(Path.Combine(h.ContentDir, "resourcesbundle"), "Assets/AssetBundles/Intro_MICKEY.prefab"));
+			var game = new TestGame(null, null, h => File.WriteAllText(Path.Combine(h.ContentDir, "resourcesbundle"), "Assets/AssetBundles/Intro_MICKEY.prefab\nAssets/AssetBundles/Intro_INCREDIBLES.prefab"));
 			game.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton");
 			Assert.Equal("BrushOrScan", game.State);
 			Data.Persistent.isTrainingMode = trainingMode;
@@ -50,7 +50,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TrainingModeRunsOneMinuteAfterTheIntroEndsByItself()
+		public void FromBrushOrScanInTrainingModeTheIntroEndsByItselfAndTheStopwatchRunsOneMinute()
 		{
 			using (var game = WithBrusher(trainingMode: true))
 			{
@@ -60,6 +60,22 @@ namespace Game.Tests
 				game.Do("wait 70");
 				Assert.Contains("button okayButton", game.Screen());
 				Assert.NotNull(Today);
+			}
+		}
+
+		[Fact]
+		public void WithJackSkippingTheBrushingAndTheShowGoesToThePreviewRewardThenCelebrate()
+		{
+			using (var game = WithBrusher())
+			{
+				Data.Runtime.currentBrusher.SelectCharacter(Character.INCREDIBLES, 0);
+				StartBrushing(game);
+				game.Do("tap Skip");
+				Assert.True(Today.morning || Today.evening);
+				game.Do("tap Skip");
+				Assert.Equal("CharacterPreviewReward", game.State);
+				game.Do("tap okayButton");
+				Assert.Equal("Celebrate", game.State);
 			}
 		}
 
