@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's AssetBundle, AssetBundleManifest and Hash128: a bundle file is a plain text list of its asset names, and its assets are blank placeholders.
+// Stand-in for UnityEngine's AssetBundle, AssetBundleManifest and Hash128: a bundle file is a plain text list of its asset names, and its assets are the prefabs the host registered under their names, or blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
