@@ -11,7 +11,7 @@ namespace Player
 		static readonly string[] MainManagers =
 		{
 			"Data", "GuiManager", "ButtonBar", "PopUpLogic", "Transition", "CharacterManager", "ImageManager",
-			"AchievementManager", "FXManager", "DownloadManager", "Downloader",
+			"AchievementManager", "FXManager", "DownloadManager", "Downloader", "DownloadProgressLogic",
 			"AugmentedRealityManager", "CharIntroRoots", "PosePicker", "ARKitModeManager", "AudioController", "UICamera"
 		};
 

@@ -15,7 +15,7 @@ namespace Player
 				else if (args[i] == "--content") content = args[++i];
 			}
 			UnityEngine.Debug.Output = Environment.GetEnvironmentVariable("GAME_LOG") == "1" ? Console.Error : null;
-			var host = new GameHost(save, content);
+			var host = new GameHost(save, content) { Offline = Array.IndexOf(args, "--offline") >= 0 };
 			host.Start();
 			Console.WriteLine(string.Join(Environment.NewLine, host.Screen(true)));
 			string line;

@@ -73,11 +73,12 @@ public class DownloadManager : Singleton<DownloadManager>
 
     public void StartDownload()
     {
-        if(downloader.DownloaderStatus != DownloadStatus.Downloading && TasksCount > 0)
+        if(downloader.DownloaderStatus != DownloadStatus.InProgress && TasksCount > 0)
         {
             if (OnDownloadStarted != null)
                 OnDownloadStarted.Invoke();
             UnityEngine.Debug.Log("Starting download...");
+            startDownloadIEnumerator = StartDownloadCoroutine();
             StartCoroutine(startDownloadIEnumerator);
         }
     }
@@ -141,7 +142,7 @@ public class DownloadManager : Singleton<DownloadManager>
 
             downloader.StartDownload(task.PlayfabKey, task.SaveDestination, task.UnZipLocation);
 
-            while (downloader.DownloaderStatus == DownloadStatus.Downloading)
+            while (downloader.DownloaderStatus == DownloadStatus.InProgress)
                 yield return null;
         }
         if (OnDownloadFinished != null)

@@ -3,8 +3,8 @@
  * DownloadFile, which either unzips a file already at localPath or asks PlayfabHelper for a
  * download URL, logging in first when needed. It then fetches the URL with WWW, writes the bytes
  * to localPath and unzips them. Extraction runs on a worker thread that reads the paths from
- * shared fields, deletes the zip, sets the status back to Idle and raises OnDownloadFinished on
- * that thread. CurrentProgress reports WWW progress from 0 to 1 during the fetch only.
+ * shared fields, deletes the zip, raises OnDownloadFinished on that thread and then sets the
+ * status back to Idle. CurrentProgress reports WWW progress from 0 to 1 during the fetch only.
  */
 using System;
 using System.Collections;
@@ -108,7 +108,7 @@ public class Downloader : MonoBehaviour
                             PlayfabHelper.PlayfabLogin((LoginResult) =>
                             {
                                 DownloadFromPlayfab(playfabKey, localPath, unZipLocation);
-                            });
+                            }, OnLoginFailed);
                             break;
                         }
                 }
@@ -121,8 +121,15 @@ public class Downloader : MonoBehaviour
             PlayfabHelper.PlayfabLogin((LoginResult) =>
             {
                 DownloadFromPlayfab(playfabKey, localPath, unZipLocation);
-            });
+            }, OnLoginFailed);
         }
+    }
+
+    private void OnLoginFailed(PlayFabError error)
+    {
+        Debug.LogError(error.GenerateErrorReport());
+        if (OnDownloadFailed != null) OnDownloadFailed();
+        downloadStatus = DownloadStatus.EncounteredError;
     }
 
     private IEnumerator DownloadFromUrl(string url, string localPath, string unZipLocation)
@@ -189,12 +196,12 @@ public class Downloader : MonoBehaviour
         //At the end just delete the zip file
         File.Delete(_localPath);
 
-        //Finished unzipping
-        downloadStatus = DownloadStatus.Idle;
         // This runs on the worker thread, so handlers run off Unity's main thread, where most of
         // the Unity API cannot be used.
         if (OnDownloadFinished != null)
             OnDownloadFinished();
+        //Finished unzipping
+        downloadStatus = DownloadStatus.Idle;
     }
 
     private void ExtractZipFile(string archiveFilenameIn, string outFolder)

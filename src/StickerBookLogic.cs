@@ -164,7 +164,7 @@ public class StickerBookLogic : StateBase
         bookManager.gameObject.SetActive(true);
         GuiManager.ShowPanel(bookPanel);
 
-        if (Singleton<DownloadManager>.Instance.DownloaderStatus == DownloadStatus.Active)
+        if (Singleton<DownloadManager>.Instance.DownloaderStatus == DownloadStatus.InProgress)
         {
             GuiManager.ShowPanel(99);
         }

@@ -1,5 +1,6 @@
-// Stand-in for the PlayFab client SDK: logins answer at once (or fail when the host says there is no internet), and content URLs are file:// paths under the host's content folder.
+// Stand-in for the PlayFab client SDK: logins answer on the next frame, as the SDK's PlayFabHttp does from its Update (or fail when the host says there is no internet), and content URLs are file:// paths under the host's content folder.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using PlayFab.ClientModels;
 using UnityEngine;
@@ -32,15 +33,14 @@ namespace PlayFab
 		static bool Offline(Action<PlayFabError> errorCallback)
 		{
 			if (Application.internetReachability != NetworkReachability.NotReachable) return false;
-			if (errorCallback != null) errorCallback(new PlayFabError { Error = PlayFabErrorCode.ConnectionError, ErrorMessage = "Cannot reach the server" });
+			if (errorCallback != null) PlayFabHttp.Later(() => errorCallback(new PlayFabError { Error = PlayFabErrorCode.ConnectionError, ErrorMessage = "Cannot reach the server" }));
 			return true;
 		}
 
 		static void Login(string id, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			if (Offline(errorCallback)) return;
-			loggedIn = true;
-			if (resultCallback != null) resultCallback(new LoginResult());
+			PlayFabHttp.Later(() => { loggedIn = true; if (resultCallback != null) resultCallback(new LoginResult()); });
 		}
 
 		/// <summary>The URL of the content file named by the key, under Application.contentPath.</summary>
@@ -49,11 +49,36 @@ namespace PlayFab
 			if (Offline(errorCallback)) return;
 			if (!loggedIn)
 			{
-				if (errorCallback != null) errorCallback(new PlayFabError { Error = PlayFabErrorCode.NotAuthenticated, ErrorMessage = "Must be logged in to call this method" });
+				if (errorCallback != null) PlayFabHttp.Later(() => errorCallback(new PlayFabError { Error = PlayFabErrorCode.NotAuthenticated, ErrorMessage = "Must be logged in to call this method" }));
 				return;
 			}
 			string path = Path.Combine(Application.contentPath, request.Key ?? "");
-			if (resultCallback != null) resultCallback(new GetContentDownloadUrlResult { URL = "file://" + path });
+			if (resultCallback != null) PlayFabHttp.Later(() => resultCallback(new GetContentDownloadUrlResult { URL = "file://" + path }));
+		}
+	}
+
+	/// <summary>Runs the answers of the requests on the next frame, from its Update.</summary>
+	public class PlayFabHttp : MonoBehaviour
+	{
+		static PlayFabHttp instance;
+		readonly List<Action> pending = new List<Action>();
+
+		internal static void Later(Action answer)
+		{
+			if (instance == null || !Engine.objects.Contains(instance.gameObject))
+			{
+				var go = new GameObject("PlayFabHttp");
+				DontDestroyOnLoad(go);
+				instance = go.AddComponent<PlayFabHttp>();
+			}
+			instance.pending.Add(answer);
+		}
+
+		void Update()
+		{
+			var now = new List<Action>(pending);
+			pending.Clear();
+			foreach (var answer in now) answer();
 		}
 	}
 }

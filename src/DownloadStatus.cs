@@ -1,0 +1,6 @@
+public enum DownloadStatus
+{
+    Idle,
+    InProgress,
+    EncounteredError
+}

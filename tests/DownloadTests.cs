@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class DownloadTests
+	{
+		/// <summary>Puts Stickers/&lt;book&gt;.zip with two sticker images in the content folder.</summary>
+		static void MakeZip(TestGame g, string book)
+		{
+			string path = Path.Combine(g.ContentDir, "Stickers", book + ".zip");
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
+				foreach (var n in new[] { "01", "02" })
+					using (var s = zip.CreateEntry(book + "_Sticker" + n + ".jpg").Open()) s.WriteByte(1);
+		}
+
+		/// <summary>Queues the book as HomeLogic does.</summary>
+		static void Queue(string book, int priority)
+		{
+			Singleton<DownloadManager>.Instance.AddDownloadTask(new DownloadTask(priority, "Stickers/" + book + ".zip", Application.persistentDataPath + "/" + book + ".zip", Application.persistentDataPath + "/"));
+		}
+
+		static bool Has(TestGame g, string book) { return File.Exists(Path.Combine(g.SaveDir, book + "_Sticker02.jpg")); }
+
+		/// <summary>Runs simulated time (and real time for the unzip thread) until the condition holds.</summary>
+		static void WaitFor(TestGame g, Func<bool> done, Action eachStep = null)
+		{
+			for (int i = 0; i < 200 && !done(); i++) { g.Host.Run(0.1f); Thread.Sleep(10); if (eachStep != null) eachStep(); }
+			Assert.True(done());
+		}
+
+		static GameObject Part<T>(string name) where T : Component { return Resources.FindObjectsOfTypeAll<T>()[0].transform.Find(name).gameObject; }
+
+		static bool Shown(TestGame g, string panel) { return g.Host.ShownPanels().Any(p => p.name == panel); }
+
+		[Fact]
+		public void QueuedBookIsFetchedAndUnzipped_AndASecondBatchRuns()
+		{
+			var g = new TestGame();
+			var manager = Singleton<DownloadManager>.Instance;
+			foreach (var book in new[] { "Book_DUSTY", "Book_POOH" })
+			{
+				MakeZip(g, book);
+				Queue(book, int.MaxValue);
+				manager.StartDownload();
+				g.Host.Run(0.1f);
+				Assert.True(Shown(g, "DownloadingOverlay"));
+				WaitFor(g, () => manager.TasksCount == 0 && !Shown(g, "DownloadingOverlay"));
+				Assert.True(File.Exists(Path.Combine(g.SaveDir, book + "_Sticker01.jpg")) && Has(g, book));
+				Assert.False(File.Exists(Path.Combine(g.SaveDir, book + ".zip")));
+			}
+		}
+
+		[Fact]
+		public void MissingZipFailsWithAlert_AndRetryFromTheOverlayWorks()
+		{
+			var g = new TestGame();
+			Queue("Book_SULLY", 1);
+			Singleton<DownloadManager>.Instance.StartDownload();
+			WaitFor(g, () => Singleton<DownloadManager>.Instance.DownloaderStatus == DownloadStatus.EncounteredError && Part<DownloadingOverlay>("alert").activeSelf);
+			MakeZip(g, "Book_SULLY");
+			g.Do("tap downloading");
+			WaitFor(g, () => Has(g, "Book_SULLY") && !Shown(g, "DownloadingOverlay"));
+		}
+
+		[Fact]
+		public void Offline_ProgressPanelShowsFailedView_AndRetryDownloadsOnceOnline()
+		{
+			var g = new TestGame(setUp: h => h.Offline = true);
+			MakeZip(g, "Book_THOR");
+			Queue("Book_THOR", 1);
+			Singleton<DownloadManager>.Instance.StartDownload();
+			WaitFor(g, () => Part<DownloadingOverlay>("alert").activeSelf);
+			g.Do("tap downloading");
+			Assert.True(Shown(g, "ProgressPanel") && Part<ProgressPanel>("displayFailed").activeSelf && !Part<ProgressPanel>("displayProgress").activeSelf);
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			g.Do("tap buttonRetry");
+			WaitFor(g, () => Has(g, "Book_THOR"));
+		}
+
+		[Fact]
+		public void BooksDownloadInPriorityOrder()
+		{
+			var g = new TestGame();
+			var books = new[] { "Book_HULK", "Book_MICKEY", "Book_DOC" };
+			int[] priorities = { 1, 3, 2 };
+			for (int i = 0; i < books.Length; i++) { MakeZip(g, books[i]); Queue(books[i], priorities[i]); }
+			var order = new List<string>();
+			Singleton<DownloadManager>.Instance.StartDownload();
+			WaitFor(g, () => order.Count == 3, () => order.AddRange(books.Where(b => Has(g, b) && !order.Contains(b))));
+			Assert.Equal(new[] { "Book_MICKEY", "Book_DOC", "Book_HULK" }, order);
+		}
+	}
+}
