@@ -16,7 +16,7 @@ namespace Player
 				else if (args[i] == "--culture") culture = args[++i];
 			}
 			UnityEngine.Debug.Output = Environment.GetEnvironmentVariable("GAME_LOG") == "1" ? Console.Error : null;
-			var host = new GameHost(save, content);
+			var host = new GameHost(save, content) { Offline = Array.IndexOf(args, "--offline") >= 0 };
 			if (culture != null) host.Culture = culture;
 			host.Start();
 			Console.WriteLine(string.Join(Environment.NewLine, host.Screen(true)));
