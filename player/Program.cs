@@ -8,15 +8,16 @@ namespace Player
 	{
 		public static int Main(string[] args)
 		{
-			string save = Path.Combine(Path.GetTempPath(), "game-save"), content = Path.Combine(Path.GetTempPath(), "game-content"), culture = null;
+			string save = Path.Combine(Path.GetTempPath(), "game-save"), content = Path.Combine(Path.GetTempPath(), "game-content"), culture = null, obb = null;
 			for (int i = 0; i + 1 < args.Length; i++)
 			{
 				if (args[i] == "--save") save = args[++i];
 				else if (args[i] == "--content") content = args[++i];
 				else if (args[i] == "--culture") culture = args[++i];
+				else if (args[i] == "--obb") obb = args[++i];
 			}
 			UnityEngine.Debug.Output = Environment.GetEnvironmentVariable("GAME_LOG") == "1" ? Console.Error : null;
-			var host = new GameHost(save, content) { Offline = Array.IndexOf(args, "--offline") >= 0 };
+			var host = new GameHost(save, content) { Offline = Array.IndexOf(args, "--offline") >= 0, ExpansionFolder = obb };
 			if (culture != null) host.Culture = culture;
 			host.Start();
 			Console.WriteLine(string.Join(Environment.NewLine, host.Screen(true)));

@@ -111,6 +111,7 @@ public class Loading : MonoBehaviour
 
         {
             popupPanel.Init();
+            NoInternetPopup.Init();
         }
 
         // A saved hasPlayed key also counts as the intro having played, whatever the persistent
@@ -274,6 +275,11 @@ public class Loading : MonoBehaviour
             GuiManager.HidePanel(NoInternetPopup);
             StartIntroVideo();
         }
+        else
+        {
+            NoInternetPopup.OnOkClick += OnCheckedForInternet;
+            NoInternetPopup.OnCancelClick += QuitApplication;
+        }
     }
 
     void StartIntroVideo()
@@ -315,6 +321,7 @@ public class Loading : MonoBehaviour
 
         // Marks the intro as played for later runs before the download starts.
         Data.Persistent.HasIntroPlayed = true;
+        Data.Save();
         DownloadAssetBundles();
         LoadingBar.SetActive(true);
 

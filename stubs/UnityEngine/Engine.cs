@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy by reflection,
+// Stand-in for Unity's player loop: Awake/OnEnable/Start/Update/LateUpdate/OnGUI/OnDisable/OnDestroy by reflection,
 // coroutines, Invoke, destruction, Instantiate's deep copy and scene loads, run in a fixed step of simulated time.
 using System;
 using System.Collections;
@@ -280,7 +280,7 @@ namespace UnityEngine
 			return list;
 		}
 
-		/// <summary>Runs one frame: Start of new behaviours, Update, coroutines, invokes, LateUpdate, end-of-frame work.</summary>
+		/// <summary>Runs one frame: Start of new behaviours, Update, coroutines, invokes, LateUpdate, OnGUI, end-of-frame work.</summary>
 		public static void Frame()
 		{
 			FrameCount++;
@@ -290,6 +290,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (var b in Live()) if (b.started && !b.destroyed && b.isActiveAndEnabled) CallMessage(b, "LateUpdate");
+			foreach (var b in Live()) if (b.started && !b.destroyed && b.isActiveAndEnabled) CallMessage(b, "OnGUI");
 			RunCoroutines(true);
 			foreach (var d in destroyQueue.ToList())
 				if (Time.time >= d.Value - 1e-4f) { destroyQueue.Remove(d); DestroyNow(d.Key); }
