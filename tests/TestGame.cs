@@ -15,11 +15,12 @@ namespace Game.Tests
 		public string SaveDir { get { return Host.SaveDir; } }
 		public string ContentDir { get { return Host.ContentDir; } }
 
-		public TestGame(string saveDir = null, string contentDir = null, Action<GameHost> setUp = null)
+		/// <summary>Starts at startScene ("Main" unless given; null: the build's first scene that applies).</summary>
+		public TestGame(string saveDir = null, string contentDir = null, Action<GameHost> setUp = null, string startScene = "Main")
 		{
 			string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			UnityEngine.Debug.Output = null;
-			Host = new GameHost(saveDir ?? Path.Combine(root, "save"), contentDir ?? Path.Combine(root, "content")) { Out = Output };
+			Host = new GameHost(saveDir ?? Path.Combine(root, "save"), contentDir ?? Path.Combine(root, "content")) { Out = Output, StartScene = startScene };
 			if (setUp != null) setUp(Host);
 			Host.Start();
 		}
