@@ -133,7 +133,7 @@ public class CalendarPanel : GuiPanel
 	}
 	public void OnPageTurnComplete(Ui3dBookAnimationController.PageState pageState)
 	{
-		if(pageState == Ui3dBookAnimationController.PageState.FlippedUp)
+		if(pageState == Ui3dBookAnimationController.PageState.PageReset)
 		{
 			if(m_isTurning)
 			{

@@ -9,12 +9,22 @@ namespace Game.Tests
 	{
 		static readonly string HalfOfDay = DateTime.Now.Hour < 12 ? "Morning" : "Evening";
 
-		/// <summary>A new brusher Ann added through EditBrusher, which goes on to BrushOrScan; the content folder's resources bundle holds Mickey's and Jack's intros.</summary>
-		static TestGame WithBrusher(bool trainingMode = false)
+		/// <summary>
+		/// A new brusher Ann added through EditBrusher, which goes on to BrushOrScan, then Home with its new-toothbrush
+		/// prompt answered; the content folder's resources bundle holds Mickey's and Jack's intros.
+		/// </summary>
+		static TestGame WithBrusher(bool home = true, bool trainingMode = false)
 		{
 			var game = new TestGame(null, null, h => File.WriteAllText(Path.Combine(h.ContentDir, "resourcesbundle"), "Assets/AssetBundles/Intro_MICKEY.prefab\nAssets/AssetBundles/Intro_INCREDIBLES.prefab"));
 			game.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton");
 			Assert.Equal("BrushOrScan", game.State);
+			if (home)
+			{
+				game.Do("tap Home");
+				Assert.Contains("NewBrushTime", game.Screen());
+				game.Do("tap SingleButton");
+				Assert.Equal("Home", game.State);
+			}
 			Data.Persistent.isTrainingMode = trainingMode;
 			return game;
 		}
@@ -52,7 +62,7 @@ namespace Game.Tests
 		[Fact]
 		public void FromBrushOrScanInTrainingModeTheIntroEndsByItselfAndTheStopwatchRunsOneMinute()
 		{
-			using (var game = WithBrusher(trainingMode: true))
+			using (var game = WithBrusher(home: false, trainingMode: true))
 			{
 				game.Do("tap brushButton", "wait 10");
 				Assert.Equal("BubbleBrushing", game.State);
@@ -66,7 +76,7 @@ namespace Game.Tests
 		[Fact]
 		public void WithJackSkippingTheBrushingAndTheShowGoesToThePreviewRewardThenCelebrate()
 		{
-			using (var game = WithBrusher())
+			using (var game = WithBrusher(home: false))
 			{
 				Data.Runtime.currentBrusher.SelectCharacter(Character.INCREDIBLES, 0);
 				StartBrushing(game);
@@ -113,13 +123,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void HomeFromPauseEndsTheSessionUnrecorded()
+		{
+			using (var game = WithBrusher())
+			{
+				StartBrushing(game);
+				game.Do("tap Pause", "tap homeButton");
+				Assert.Equal("Home", game.State);
+				game.Do("wait 130");
+				Assert.False(Today.morning || Today.evening);
+			}
+		}
+
+		[Fact]
 		public void BrushingAgainInTheSameHalfOfTheDayShowsTheAlreadyBrushedPopup()
 		{
 			using (var game = WithBrusher())
 			{
 				Data.Runtime.currentBrusher.Brush();
 				game.Do("tap brushButton");
-				Assert.Equal("BrushOrScan", game.State);
+				Assert.Equal("Home", game.State);
 				Assert.Contains("AlreadyBrushed" + HalfOfDay, game.Screen());
 			}
 		}
