@@ -45,18 +45,19 @@ namespace Player
 			return false;
 		}
 
-		/// <summary>The texts, sprites and buttons of the object's active children.</summary>
+		/// <summary>The texts, sprites, buttons and inputs of the object's active children, each named with its parent.</summary>
 		static IEnumerable<string> Describe(GameObject root)
 		{
 			foreach (var t in root.GetComponentsInChildren<Transform>())
 			{
+				string name = t.parent != null && t != root.transform && t.parent != root.transform ? t.parent.name + "/" + t.name : t.name;
 				var label = t.GetComponent<UILabel>();
-				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) yield return "text " + t.name + ": " + label.text;
+				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) yield return "text " + name + ": " + label.text;
 				var sprite = t.GetComponent<UISprite>();
-				if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) yield return "sprite " + t.name + ": " + sprite.spriteName;
-				if (t.GetComponent<GuiButton>() != null || t.GetComponent<UIEventListener>() != null) yield return "button " + t.name;
+				if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) yield return "sprite " + name + ": " + sprite.spriteName;
+				if (t.GetComponent<GuiButton>() != null || t.GetComponent<UIEventListener>() != null || t.GetComponent<Collider>() != null) yield return "button " + name;
 				var input = t.GetComponent<UIInput>();
-				if (input != null) yield return "input " + t.name + ": " + input.value;
+				if (input != null) yield return "input " + name + ": " + input.value;
 			}
 		}
 	}

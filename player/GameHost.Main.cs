@@ -128,6 +128,8 @@ namespace Player
 					Fill(button, 1);
 					button.character = c;
 					button.frontSprite.spriteName = AvatarHelper.GetCharacterCircleSpriteName(Utilities.ToAvatarString(c), 0);
+					button.lockImage.spriteName = "Lock";
+					Ensure<BoxCollider>(button);
 					slider.Buttons.Add(button);
 				}
 				var flyOut = slider.flyOut;

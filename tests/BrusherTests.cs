@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Xunit;
 
@@ -30,6 +31,69 @@ namespace Game.Tests
 				Assert.Equal("SelectBrusher", game.State);
 				Assert.Contains("nameLabel: Ann", game.Screen());
 				Assert.Equal(Character.MICKEY, Data.Persistent.brushers.Single().selectedCharacter);
+			}
+		}
+
+		static readonly string[] Numbers = { "", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
+
+		/// <summary>Adds Ann, then goes Home (answering its new-toothbrush prompt).</summary>
+		static TestGame AtHome()
+		{
+			var game = new TestGame();
+			AddBrusher(game, "Ann");
+			game.Do("tap Home", "tap SingleButton");
+			Assert.Equal("Home", game.State);
+			return game;
+		}
+
+		[Fact]
+		public void PictureModePicksAnUnlockedCharactersPoseAndNotALockedOne()
+		{
+			using (var game = AtHome())
+			{
+				game.Do("tap changePictureButton");
+				Assert.Contains("sprite ThorButton/lockImage: Lock", game.Screen());
+				Assert.DoesNotContain("sprite BB8Button/lockImage", game.Screen());
+				game.Do("tap ThorButton", "tap collider3");
+				Assert.Equal(Character.MICKEY, Data.Runtime.currentBrusher.selectedCharacter);
+				game.Do("tap BB8Button", "tap collider2", "tap saveButton");
+				Assert.Equal("Home", game.State);
+				var saved = StateStorage.LoadData<PersistentData>(Data.PersistentKey, true).brushers.Single();
+				Assert.Equal(Character.BB8, saved.selectedCharacter);
+				Assert.Equal("BB8", saved.avatar);
+				Assert.Equal(1, saved.avatarPose);
+			}
+		}
+
+		[Fact]
+		public void EditingTheNameFromHomeSavesIt()
+		{
+			using (var game = AtHome())
+			{
+				game.Do("tap editButton");
+				Assert.Contains("input: Ann", game.Screen());
+				game.Do("type input Bob", "tap saveButton");
+				Assert.Equal("Home", game.State);
+				Assert.Equal("Bob", Data.Persistent.brushers.Single().name.DecryptData());
+			}
+		}
+
+		[Fact]
+		public void DeletingNeedsTheConfirmationAndTheAgeGate()
+		{
+			using (var game = AtHome())
+			{
+				game.Do("tap changePictureButton", "tap Delete", "tap OkButton");
+				int[] pattern = game.Screen().Split('\n').Single(l => l.Contains("numDisplay: ")).Split(": ")[1].Split(", ").Select(n => Array.IndexOf(Numbers, n)).ToArray();
+				game.Do("tap " + (pattern[0] % 9 + 1));
+				Assert.Contains("panel: EditBrusherPanelA", game.Screen());
+				Assert.Single(Data.Persistent.brushers);
+				game.Do("tap Delete", "tap OkButton");
+				pattern = game.Screen().Split('\n').Single(l => l.Contains("numDisplay: ")).Split(": ")[1].Split(", ").Select(n => Array.IndexOf(Numbers, n)).ToArray();
+				foreach (int n in pattern) game.Do("tap " + n);
+				Assert.Equal("SelectBrusher", game.State);
+				Assert.Empty(Data.Persistent.brushers);
+				Assert.DoesNotContain("Ann", game.Screen());
 			}
 		}
 
