@@ -10,7 +10,7 @@ public class ARKitModeManager
 {
 	private static ARKitModeManager _instance;
 
-	public bool IsEnabled = false;
+	public bool IsEnabled { get { return HasUnlocked; } }
 	public bool HasUnlocked = false;
 
 	public static ARKitModeManager Instance

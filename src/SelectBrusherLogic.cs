@@ -79,7 +79,7 @@ public class SelectBrusherLogic : StateBase
 
         Singleton<AchievementManager>.Instance.RegisterAchievements();
 
-        Transition.says.Go(AppStates.BrushOrScan);
+        ARKitModeManager.Instance.AttemptShowARKitModeUnlocked(AppStates.BrushOrScan);
 	}
 
 	private void HandleOnNewBrusherClicked(Brusher brusher)

@@ -123,6 +123,7 @@ public class AugmentedRealityManager : Singleton<AugmentedRealityManager>
                                 SwrveManager.SwrveManager.instance.LogTimingAction(ta);
                             }
                         }
+                        LastProductScan = DateTime.Now;
                         if (OnMarkerFound != null)
                         {
                             OnMarkerFound(handler.Character);
