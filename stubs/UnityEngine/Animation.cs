@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Animation, AnimationState, AnimationClip, AnimationCurve, QueueMode and Animator: clips play for their length in simulated time.
+// Stand-in for UnityEngine's Animation, AnimationState, AnimationClip, AnimationEvent, AnimationCurve, QueueMode and Animator: clips play for their length in simulated time and send their events.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,10 +8,20 @@ namespace UnityEngine
 {
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
-	/// <summary>A clip is only a name and a length in seconds (the scene or the host sets both).</summary>
+	/// <summary>A clip is only a name, a length in seconds and its events (the scene or the host sets them).</summary>
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
+		internal readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+		public AnimationEvent[] events { get { return eventList.ToArray(); } }
+		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); eventList.Sort((a, b) => a.time.CompareTo(b.time)); }
+	}
+
+	/// <summary>A message the clip sends to its object's behaviours when its time is reached.</summary>
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
 	}
 
 	/// <summary>A serialized curve field; nothing in the game evaluates it.</summary>
@@ -46,7 +56,9 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			if (clip == null) return;
-			clips.Add(clip.name == newName ? clip : new AnimationClip { name = newName, length = clip.length });
+			var named = clip.name == newName ? clip : new AnimationClip { name = newName, length = clip.length };
+			if (named != clip) named.eventList.AddRange(clip.eventList);
+			clips.Add(named);
 		}
 
 		List<AnimationState> States
@@ -118,16 +130,23 @@ namespace UnityEngine
 				float step = dt;
 				foreach (var s in playing)
 				{
+					// A step ends at the clip's end or at its next event, when playing forwards.
+					var next = s.speedValue > 0f && s.clip != null ? s.clip.eventList.FirstOrDefault(e => e.time > s.timeValue + 1e-5f) : null;
+					if (next != null) step = Math.Min(step, (next.time - s.timeValue) / s.speedValue);
 					if (s.speedValue > 0f) step = Math.Min(step, Math.Max(0f, s.length - s.timeValue) / s.speedValue);
 					else if (s.speedValue < 0f) step = Math.Min(step, Math.Max(0f, s.timeValue) / -s.speedValue);
 				}
+				var reached = new List<AnimationEvent>();
 				foreach (var s in playing)
 				{
+					float from = s.timeValue;
 					s.timeValue += s.speedValue * step;
+					if (s.speedValue > 0f && s.clip != null) reached.AddRange(s.clip.eventList.Where(e => e.time > from + 1e-5f && e.time <= s.timeValue + 1e-5f));
 					bool ended = (s.speedValue > 0f && s.timeValue >= s.length - 1e-5f) || (s.speedValue < 0f && s.timeValue <= 1e-5f);
 					if (ended) { s.playing = false; s.timeValue = 0f; }
 				}
 				dt -= step;
+				foreach (var e in reached) gameObject.SendMessage(e.functionName, null, SendMessageOptions.RequireReceiver);
 				if (step <= 0f && !playing.Any(s => !s.playing)) break;
 			}
 		}

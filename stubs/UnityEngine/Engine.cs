@@ -287,6 +287,8 @@ namespace UnityEngine
 			Time.Advance(FrameStep);
 			foreach (var b in Live()) if (!b.started && !b.destroyed && b.isActiveAndEnabled) { b.started = true; CallMessage(b, "Start"); }
 			foreach (var b in Live()) if (b.started && !b.destroyed && b.isActiveAndEnabled) CallMessage(b, "Update");
+			// Animations advance each frame, so that their clips' events are sent on time.
+			foreach (var go in objects.ToList()) if (!go.destroyed && !go.isAsset && go.activeInHierarchy) foreach (var a in go.components.OfType<Animation>().ToList()) a.Sync();
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (var b in Live()) if (b.started && !b.destroyed && b.isActiveAndEnabled) CallMessage(b, "LateUpdate");
