@@ -36,6 +36,7 @@ public class CelebrateLogic : StateBase
 		GuiManager.HidePanel(celebratePhaseOnePanel);
 		GuiManager.HidePanel(celebratePhaseTwoPanel);
 		GuiManager.HidePanel(celebratePhaseThreePanel);
+		GuiManager.HidePanel(celebratePhaseFourPanel);
 	}
 
 	void RegisterEvents()
