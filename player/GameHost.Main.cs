@@ -64,6 +64,7 @@ namespace Player
 		{
 			SetUpBrushing();
 			SetUpAR();
+			SetUpCelebrate();
 			// ButtonBar shows each button's icon on its "Icon" child.
 			var bar = Root<ButtonBar>();
 			if (bar != null)
