@@ -7,10 +7,11 @@ namespace Player
 {
 	public partial class GameHost
 	{
-		/// <summary>An NGUI press, release and click on the object.</summary>
+		/// <summary>An NGUI press, release and click on the object; on a 3D book's page, a FingerGestures tap (the book's clicker takes it).</summary>
 		public void Tap(GameObject go)
 		{
-			UICamera.Tap(go);
+			if (go.GetComponentInParent<Ui3dBookPage>() != null) FingerGestures.HostTap(go);
+			else UICamera.Tap(go);
 		}
 
 		bool ExecutePlugin(string cmd, string arg)

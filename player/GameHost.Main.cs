@@ -107,6 +107,7 @@ namespace Player
 			// The effects FXManager spawns by name, each a particle system.
 			foreach (var fx in new[] { "FX_StarBurst", "FX_SquareButton_Single", "FX_WideButton01_Single", "FX_CircleFlash_Small", "FX_CircleFlash_Large", "FX_FullParticle_Star", "FX_FullParticle_Streeks", "FX_HalfParticle" })
 				PathologicalGames.PoolManager.Pools["FX"].prefabs[fx] = Prefab(fx, typeof(ParticleSystem));
+			SetUpCalendar();
 		}
 
 		/// <summary>

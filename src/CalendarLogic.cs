@@ -102,6 +102,8 @@ public class CalendarLogic : StateBase {
 				{
 					DisableCalendarForPopUp();
 					GuiManager.ShowPanel(brushSelect);
+					HookListeners();
+					Transition.says.FadeDown();
 					return;
 				}
 			}

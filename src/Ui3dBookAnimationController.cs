@@ -136,6 +136,27 @@ public class Ui3dBookAnimationController : MonoBehaviour
 
 	private void OnSwipe(SwipeGesture gesture)
 	{
+		// Along the book's orientation a left (or up) swipe turns forward, a right (or down) swipe back; with the swipe
+		// hijacked the owner turns the page itself.
+		int direction = orientation == Orientation.Horizontal
+			? (gesture.Direction == FingerGestures.SwipeDirection.Left ? 1 : gesture.Direction == FingerGestures.SwipeDirection.Right ? -1 : 0)
+			: (gesture.Direction == FingerGestures.SwipeDirection.Up ? 1 : gesture.Direction == FingerGestures.SwipeDirection.Down ? -1 : 0);
+		if(direction == 0)
+		{
+			return;
+		}
+		if(!_hijackSwipe)
+		{
+			TurnPage(direction);
+		}
+		else if(direction > 0 && OnSwipeNext != null)
+		{
+			OnSwipeNext();
+		}
+		else if(direction < 0 && OnSwipeBack != null)
+		{
+			OnSwipeBack();
+		}
 	}
 
 
