@@ -1,0 +1,135 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class CalendarTests
+	{
+		static readonly string[] Numbers = { "", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
+		static readonly DateTime Month = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+
+		static string Shown(DateTime month) { return "book page: PageB: " + month.ToString("MMMM yyyy", new CultureInfo("en-US")); }
+
+		/// <summary>Ann, made through EditBrusher, brushed on the morning of the 15th and all the 16th, which gave her first achievement; then her calendar from Home.</summary>
+		static TestGame Calendar()
+		{
+			var game = new TestGame();
+			game.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton", "tap Home", "tap SingleButton");
+			Data.Runtime.currentBrusher.calendar.Add(new CalendarEntry { date = Month.AddDays(14), morning = true });
+			Data.Runtime.currentBrusher.calendar.Add(new CalendarEntry { date = Month.AddDays(15), morning = true, evening = true });
+			AchievementManager.Instance.CheckDaysAchievement(Month.AddDays(15));
+			game.Do("tap calendarButton", "wait 3");
+			Assert.Equal("Calendar", game.State);
+			return game;
+		}
+
+		/// <summary>Brushers Ann and Bob saved; after a restart, from SelectBrusher, Settings past the age gate, edit calendar, then Ann chosen.</summary>
+		static TestGame ParentCalendar()
+		{
+			string save;
+			using (var first = new TestGame())
+			{
+				first.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton", "tap Back", "tap AddNew", "type input Bob", "tap saveButton");
+				save = first.SaveDir;
+			}
+			var game = new TestGame(save);
+			game.Do("tap Settings");
+			string gate = game.Screen().Split('\n').Single(l => l.Contains("numDisplay: ")).Split(": ")[1];
+			foreach (var n in gate.Split(", ")) game.Do("tap " + Array.IndexOf(Numbers, n));
+			game.Do("tap editCalendarButton", "wait 3");
+			Assert.Contains("panel: ParentBrusherSelect", game.Screen());
+			game.Do("tap Ann", "wait 3");
+			Assert.Contains("text brusherName: Ann", game.Screen());
+			return game;
+		}
+
+		static void Edit(TestGame game, string day, string star) { game.Do("tap " + day, "tap CalendarEdit/" + star, "tap CalendarEdit/doneButton", "wait 1"); }
+
+		static int BrushStickersOn(int day) { return Data.Runtime.currentBrusher.stickerUnlocks.Count(s => s.achievementID < 0 && s.when.Date == Month.AddDays(day - 1)); }
+
+		[Fact]
+		public void TheCalendarShowsThisMonthWithEachDaysHalfOrFullStarAndAchievement()
+		{
+			using (var game = Calendar())
+			{
+				string screen = game.Screen();
+				Assert.Contains(Shown(Month), screen);
+				Assert.Contains("text dayNumber: 15\n  sprite halfStar: HalfStar\n  text dayNumber: 16\n  sprite fullStar: FullStar\n  sprite achievementIcon: Thumbs\n  text dayNumber: 17\n  text dayNumber: 18", screen);
+			}
+		}
+
+		[Fact]
+		public void SwipesAndArrowsTurnToThePreviousAndNextMonth()
+		{
+			using (var game = Calendar())
+			{
+				Assert.Contains(Shown(Month.AddMonths(-1)), game.Do("swipe right", "wait 2"));
+				Assert.Contains(Shown(Month), game.Do("tap nextMonthButton", "wait 2"));
+				Assert.Contains(Shown(Month.AddMonths(1)), game.Do("swipe left", "wait 2"));
+				Assert.DoesNotContain("fullStar", game.Screen());
+			}
+		}
+
+		[Fact]
+		public void TappingADayWithAnAchievementShowsItAndClearGoesBack()
+		{
+			using (var game = Calendar())
+			{
+				game.Do("tap 15");
+				Assert.DoesNotContain("AchieveDisplayPanel", game.Screen());
+				game.Do("tap 16");
+				Assert.Contains("panel: AchieveDisplayPanel\n  text achieveDescript: BrushedOnceDescription\n  text DisplayText: BrushedOnceName", game.Screen());
+				game.Do("tap clearButton", "wait 1");
+				Assert.DoesNotContain("AchieveDisplayPanel", game.Screen());
+			}
+		}
+
+		[Fact]
+		public void ThePageLaysTheMonthOutFromItsFirstWeekday()
+		{
+			using (var game = Calendar())
+			{
+				foreach (var month in new[] { Month, Month.AddMonths(-1) })
+				{
+					var days = UnityEngine.Object.FindObjectsOfType<Ui3dBookPage>().Single().GetComponentInChildren<CalendarPage>().calendarGrid.GetComponentsInChildren<CalendarDayPanel>();
+					int first = (int)month.DayOfWeek, count = DateTime.DaysInMonth(month.Year, month.Month);
+					Assert.Equal(Enumerable.Range(1, count).Select(d => d.ToString()), days.Skip(first).Take(count).Select(d => d.dayNumber.text));
+					Assert.Equal(Enumerable.Range(0, 42).Select(i => i >= first && i < first + count), days.Select(d => d.backSprite.color == Color.white));
+					game.Do("swipe right", "wait 2");
+				}
+			}
+		}
+
+		[Fact]
+		public void AParentEditFromNoneToFullShowsTheFullStarAndAddsTwoStickers()
+		{
+			using (var game = ParentCalendar())
+			{
+				Edit(game, "17", "fullStar");
+				Assert.Contains("text dayNumber: 17\n  sprite fullStar: FullStar", game.Screen());
+				Assert.Equal(2, BrushStickersOn(17));
+				Assert.True(Data.Persistent.brushers.Single(b => b.name.DecryptData() == "Ann").calendar.Single().evening);
+			}
+		}
+
+		[Fact]
+		public void EditingAStarDownRemovesThatDaysBrushStickersAndNoneRemovesTheDay()
+		{
+			using (var game = ParentCalendar())
+			{
+				Edit(game, "17", "halfStar");
+				Assert.Equal(1, BrushStickersOn(17));
+				Edit(game, "17", "fullStar");
+				Assert.Equal(2, BrushStickersOn(17));
+				Edit(game, "17", "halfStar");
+				Assert.Equal(1, BrushStickersOn(17));
+				Edit(game, "17", "noStar");
+				Assert.Equal(0, BrushStickersOn(17));
+				Assert.Empty(Data.Runtime.currentBrusher.calendar);
+			}
+		}
+	}
+}
