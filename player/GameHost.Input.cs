@@ -7,10 +7,10 @@ namespace Player
 {
 	public partial class GameHost
 	{
-		/// <summary>An NGUI press, release and click on the object.</summary>
+		/// <summary>An NGUI press, release and click on the object, and a FingerGestures tap on it when it takes touches.</summary>
 		public void Tap(GameObject go)
 		{
-			UICamera.Tap(go);
+			if (UICamera.Tap(go)) FingerGestures.HostTap(go);
 		}
 
 		bool ExecutePlugin(string cmd, string arg)

@@ -63,6 +63,7 @@ namespace Player
 		void AfterFill(string scene)
 		{
 			SetUpBrushing();
+			SetUpStickerBook();
 			// ButtonBar shows each button's icon on its "Icon" child.
 			var bar = Root<ButtonBar>();
 			if (bar != null)

@@ -32,7 +32,7 @@ public class ScreenFade : MonoBehaviour
 		}
 	}
 
-	public static void ChangeColor(Color newColor, bool keepAlpha)
+	public static void ChangeColor(Color newColor, bool keepAlpha = false)
 	{
 		float alpha = color.a;
 		color = newColor;
