@@ -7,11 +7,10 @@ namespace Player
 {
 	public partial class GameHost
 	{
-		/// <summary>An NGUI press, release and click on the object; on a 3D book's page, a FingerGestures tap (the book's clicker takes it).</summary>
+		/// <summary>An NGUI press, release and click on the object, and a FingerGestures tap on it when it takes touches or lies on a 3D book's page (the book's clicker takes it).</summary>
 		public void Tap(GameObject go)
 		{
-			if (go.GetComponentInParent<Ui3dBookPage>() != null) FingerGestures.HostTap(go);
-			else UICamera.Tap(go);
+			if (UICamera.Tap(go) || go.GetComponentInParent<Ui3dBookPage>() != null) FingerGestures.HostTap(go);
 		}
 
 		bool ExecutePlugin(string cmd, string arg)

@@ -65,6 +65,7 @@ namespace Player
 			SetUpBrushing();
 			SetUpAR();
 			SetUpCelebrate();
+			SetUpStickerBook();
 			// ButtonBar shows each button's icon on its "Icon" child.
 			var bar = Root<ButtonBar>();
 			if (bar != null)
