@@ -104,7 +104,7 @@ namespace Game.Tests
 				Assert.Equal(2, Page(book).Count(n => n != "emptySticker"));
 				game.Do("tap Sticker8");
 				Assert.DoesNotContain("StickerDisplayPanel", game.Screen());
-				game.Do("tap StickerBookPanel/forwardButton", "wait 2", "tap StickerBookPanel/forwardButton", "wait 2");
+				game.Do("swipe left", "wait 2", "tap StickerBookPanel/forwardButton", "wait 2");
 				Assert.Equal(1, book.currentPage);
 				game.Do("tap StickerBookPanel/backButton", "wait 2");
 				Assert.Equal(3, book.currentPage);
