@@ -34,8 +34,6 @@ namespace Game.Tests
 			}
 		}
 
-		static readonly string[] Numbers = { "", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
-
 		/// <summary>Adds Ann, then goes Home (answering its new-toothbrush prompt).</summary>
 		static TestGame AtHome()
 		{
@@ -84,12 +82,12 @@ namespace Game.Tests
 			using (var game = AtHome())
 			{
 				game.Do("tap changePictureButton", "tap Delete", "tap OkButton");
-				int[] pattern = game.Screen().Split('\n').Single(l => l.Contains("numDisplay: ")).Split(": ")[1].Split(", ").Select(n => Array.IndexOf(Numbers, n)).ToArray();
+				int[] pattern = game.GatePattern();
 				game.Do("tap " + (pattern[0] % 9 + 1));
 				Assert.Contains("panel: EditBrusherPanelA", game.Screen());
 				Assert.Single(Data.Persistent.brushers);
 				game.Do("tap Delete", "tap OkButton");
-				pattern = game.Screen().Split('\n').Single(l => l.Contains("numDisplay: ")).Split(": ")[1].Split(", ").Select(n => Array.IndexOf(Numbers, n)).ToArray();
+				pattern = game.GatePattern();
 				foreach (int n in pattern) game.Do("tap " + n);
 				Assert.Equal("SelectBrusher", game.State);
 				Assert.Empty(Data.Persistent.brushers);

@@ -8,7 +8,6 @@ namespace Game.Tests
 {
 	public class CalendarTests
 	{
-		static readonly string[] Numbers = { "", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
 		static readonly DateTime Month = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
 
 		static string Shown(DateTime month) { return "book page: PageB: " + month.ToString("MMMM yyyy", new CultureInfo("en-US")); }
@@ -37,8 +36,7 @@ namespace Game.Tests
 			}
 			var game = new TestGame(save);
 			game.Do("tap Settings");
-			string gate = game.Screen().Split('\n').Single(l => l.Contains("numDisplay: ")).Split(": ")[1];
-			foreach (var n in gate.Split(", ")) game.Do("tap " + Array.IndexOf(Numbers, n));
+			foreach (int n in game.GatePattern()) game.Do("tap " + n);
 			game.Do("tap editCalendarButton", "wait 3");
 			Assert.Contains("panel: ParentBrusherSelect", game.Screen());
 			game.Do("tap Ann", "wait 3");

@@ -29,9 +29,6 @@ namespace Game.Tests
 			Assert.Equal("Celebrate", game.State);
 		}
 
-		/// <summary>The numbers the parents' age gate asks for.</summary>
-		static int[] Gate { get { return Resources.FindObjectsOfTypeAll<AgeGatePanel>().Single().numDisplay.text.Split(", ").Select(n => Array.IndexOf(new[] { "", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" }, n)).ToArray(); } }
-
 		static string Phase(TestGame game, string panel) { game.Do("tap " + panel + "/okButton", "wait 3"); return game.Screen(); }
 
 		[Fact]
@@ -92,7 +89,7 @@ namespace Game.Tests
 				{
 					Transition.says.Go(AppStates.RateApp);
 					game.Do("wait 2", "tap " + (pass ? "reportProblemButton" : "rateAppButton"));
-					int[] pattern = Gate;
+					int[] pattern = game.GatePattern();
 					game.Do(pass ? pattern.Select(n => "tap " + n).ToArray() : new[] { "tap " + (pattern[0] % 9 + 1) });
 					game.Do("wait 2");
 					Assert.Equal("Home", game.State);
@@ -149,7 +146,7 @@ namespace Game.Tests
 				Assert.Same(Brusher.dentistRewards[0], manager.ShowDentistRewardOnDay(DateTime.Now));
 
 				game.Do("tap Settings");
-				game.Do(Gate.Select(n => "tap " + n).ToArray());
+				game.Do(game.GatePattern().Select(n => "tap " + n).ToArray());
 				game.Do("tap dentistRewardsButton", "wait 1", "tap nextAchieveButton", "tap okButton", "wait 2");
 				Assert.Equal("Celebrate", game.State);
 				string screen = game.Screen();

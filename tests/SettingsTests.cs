@@ -8,16 +8,13 @@ namespace Game.Tests
 {
 	public class SettingsTests
 	{
-		static readonly string[] Numbers = { "", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
-
 		/// <summary>Opens Settings from SelectBrusher and reads the numbers the age gate asks for.</summary>
 		static int[] OpenSettings(TestGame game)
 		{
 			if (game.State == "Initialize") game.Do("tap SingleButton", "tap okayButton");
 			game.Do("tap Settings");
 			Assert.Equal("Settings", game.State);
-			string shown = game.Screen().Split('\n').Single(l => l.Contains("numDisplay: ")).Split(": ")[1];
-			return shown.Split(", ").Select(n => Array.IndexOf(Numbers, n)).ToArray();
+			return game.GatePattern();
 		}
 
 		static void PassGate(TestGame game)

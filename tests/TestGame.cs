@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Player;
 using Xunit;
 
@@ -34,6 +35,14 @@ namespace Game.Tests
 		}
 
 		public string State { get { return Host.State; } }
+
+		/// <summary>The numbers the parents' age gate on screen asks for (its display spells them out).</summary>
+		public int[] GatePattern()
+		{
+			string[] words = { "", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
+			string shown = Screen().Split('\n').Single(l => l.Contains("numDisplay: ")).Split(": ")[1];
+			return shown.Split(", ").Select(n => Array.IndexOf(words, n)).ToArray();
+		}
 		public string Screen() { return string.Join("\n", Host.Screen(true)); }
 
 		public void Dispose() { }
