@@ -120,7 +120,7 @@ namespace Game.Tests
 					Brusher.calendar.RemoveAll(e => e.date < DateTime.Today.AddDays(-1) || e.date > DateTime.Now);
 					Brusher.stickerUnlocks.Clear();
 					manager.ClearAchieveCache();
-					Brusher.startDate = DateTime.Now.AddDays(-startedDaysAgo);
+					Brusher.startDate = DateTime.Today.AddDays(-startedDaysAgo);
 					manager.CheckDaysAchievement(DateTime.Now);
 					Assert.Equal(startedDaysAgo == 6, Earned.Contains(103));
 				}
