@@ -41,6 +41,16 @@ namespace Game.Tests
 		static bool Shown(TestGame g, string panel) { return g.Host.ShownPanels().Any(p => p.name == panel); }
 
 		[Fact]
+		public void HomeQueuesTheSelectedCharactersBookFirst()
+		{
+			var g = new TestGame();
+			MakeZip(g, "Book_MICKEY");
+			g.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton", "tap Home");
+			Assert.Equal("Home", g.State);
+			WaitFor(g, () => Has(g, "Book_MICKEY"));
+		}
+
+		[Fact]
 		public void QueuedBookIsFetchedAndUnzipped_AndASecondBatchRuns()
 		{
 			var g = new TestGame();
