@@ -13,7 +13,9 @@ namespace Player
 			var logic = Root<CalendarLogic>();
 			if (logic == null) return;
 			// The FingerGestures object with the swipe and tap recognizers the 3D books take.
-			new GameObject("FingerGestures", typeof(FingerGestures), typeof(SwipeRecognizer), typeof(TapRecognizer));
+			var gestures = Root<FingerGestures>() ?? (FingerGestures)AddRoot("FingerGestures");
+			Ensure<TapRecognizer>(gestures);
+			Ensure<SwipeRecognizer>(gestures);
 			// The book comes from the prefab at run time; the scene holds none.
 			Object.DestroyImmediate(logic.calendarManager.gameObject);
 			logic.calendarManager = null;

@@ -1,4 +1,4 @@
-// The host's set-up of what the Main scene holds for the sticker book: the FingerGestures object, the download indicator's panel index, the state's page slots and arrows, and the [STICKERBOOK] prefab StickerBookLogic loads from Resources.
+// The host's set-up of what the Main scene holds for the sticker book: the download indicator's panel index, the state's page slots and arrows, and the [STICKERBOOK] prefab StickerBookLogic loads from Resources.
 using System.Linq;
 using UnityEngine;
 
@@ -10,10 +10,6 @@ namespace Player
 		{
 			var logic = Root<StickerBookLogic>();
 			if (logic == null) return;
-			// The plug-in's object, whose tap and swipe recognizers the book points at its own objects.
-			var gestures = Root<FingerGestures>() ?? (FingerGestures)AddRoot("FingerGestures");
-			Ensure<TapRecognizer>(gestures);
-			Ensure<SwipeRecognizer>(gestures);
 			// StickerBookLogic shows and hides the download indicator by this index.
 			Root<DownloadingOverlay>().index = 99;
 			// The book's parts come from the prefab, so the scene leaves them empty; it holds the two page slots, and
