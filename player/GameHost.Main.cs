@@ -11,8 +11,8 @@ namespace Player
 		static readonly string[] MainManagers =
 		{
 			"Data", "GuiManager", "ButtonBar", "PopUpLogic", "Transition", "CharacterManager", "ImageManager",
-			"AchievementManager", "FXManager", "DownloadManager", "Downloader", "DownloadProgressLogic",
-			"AugmentedRealityManager", "CharIntroRoots", "PosePicker", "ARKitModeManager", "AudioController", "UICamera",
+			"AchievementManager", "FXManager", "DownloadManager", "DownloadProgressLogic",
+			"AugmentedRealityManager", "CharIntroRoots", "PosePicker", "AudioController", "UICamera",
 			"LanguageSet", "FontManager", "LocalizationToggle", "AnalyticsManager"
 		};
 
