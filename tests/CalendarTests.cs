@@ -9,17 +9,19 @@ namespace Game.Tests
 	public class CalendarTests
 	{
 		static readonly DateTime Month = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+		/// <summary>The first brushed day: the 15th, or the 18th when today is the 15th or 16th, whose empty entry Home adds.</summary>
+		static readonly int D = DateTime.Now.Day == 15 || DateTime.Now.Day == 16 ? 18 : 15;
 
 		static string Shown(DateTime month) { return "book page: PageB: " + month.ToString("MMMM yyyy", new CultureInfo("en-US")); }
 
-		/// <summary>Ann, made through EditBrusher, brushed on the morning of the 15th and all the 16th, which gave her first achievement; then her calendar from Home.</summary>
+		/// <summary>Ann, made through EditBrusher, brushed on the morning of day D and all the next day, which gave her first achievement; then her calendar from Home.</summary>
 		static TestGame Calendar()
 		{
 			var game = new TestGame();
 			game.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton", "tap Home", "tap SingleButton");
-			Data.Runtime.currentBrusher.calendar.Add(new CalendarEntry { date = Month.AddDays(14), morning = true });
-			Data.Runtime.currentBrusher.calendar.Add(new CalendarEntry { date = Month.AddDays(15), morning = true, evening = true });
-			AchievementManager.Instance.CheckDaysAchievement(Month.AddDays(15));
+			Data.Runtime.currentBrusher.calendar.Add(new CalendarEntry { date = Month.AddDays(D - 1), morning = true });
+			Data.Runtime.currentBrusher.calendar.Add(new CalendarEntry { date = Month.AddDays(D), morning = true, evening = true });
+			AchievementManager.Instance.CheckDaysAchievement(Month.AddDays(D));
 			game.Do("tap calendarButton", "wait 3");
 			Assert.Equal("Calendar", game.State);
 			return game;
@@ -58,7 +60,7 @@ namespace Game.Tests
 			{
 				string screen = game.Screen();
 				Assert.Contains(Shown(Month), screen);
-				Assert.Contains("text dayNumber: 15\n  sprite halfStar: HalfStar\n  text dayNumber: 16\n  sprite fullStar: FullStar\n  sprite achievementIcon: Thumbs\n  text dayNumber: 17\n  text dayNumber: 18", Plain(screen));
+				Assert.Contains(string.Format("text dayNumber: {0}\n  sprite halfStar: HalfStar\n  text dayNumber: {1}\n  sprite fullStar: FullStar\n  sprite achievementIcon: Thumbs\n  text dayNumber: {2}\n  text dayNumber: {3}", D, D + 1, D + 2, D + 3), Plain(screen));
 			}
 		}
 
@@ -79,9 +81,9 @@ namespace Game.Tests
 		{
 			using (var game = Calendar())
 			{
-				game.Do("tap 15");
+				game.Do("tap " + D);
 				Assert.DoesNotContain("AchieveDisplayPanel", game.Screen());
-				game.Do("tap 16");
+				game.Do("tap " + (D + 1));
 				Assert.Contains("panel: AchieveDisplayPanel\n  text achieveDescript: BrushedOnceDescription\n  text DisplayText: BrushedOnceName", Plain(game.Screen()));
 				game.Do("tap clearButton", "wait 1");
 				Assert.DoesNotContain("AchieveDisplayPanel", game.Screen());
