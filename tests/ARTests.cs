@@ -10,7 +10,7 @@ namespace Game.Tests
 		static TestGame WithBrusher(string save = null)
 		{
 			var game = new TestGame(save, null, h => File.WriteAllText(Path.Combine(h.ContentDir, "resourcesbundle"), "Assets/AssetBundles/Intro_REY.prefab\nAssets/AssetBundles/Intro_BB8.prefab"));
-			game.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton");
+			game.AddBrusher();
 			Assert.Equal("BrushOrScan", game.State);
 			return game;
 		}

@@ -18,7 +18,7 @@ namespace Game.Tests
 		static TestGame Calendar()
 		{
 			var game = new TestGame();
-			game.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton", "tap Home", "tap SingleButton");
+			game.AddBrusher().Do("tap Home", "tap SingleButton");
 			Data.Runtime.currentBrusher.calendar.Add(new CalendarEntry { date = Month.AddDays(D - 1), morning = true });
 			Data.Runtime.currentBrusher.calendar.Add(new CalendarEntry { date = Month.AddDays(D), morning = true, evening = true });
 			AchievementManager.Instance.CheckDaysAchievement(Month.AddDays(D));
@@ -33,7 +33,8 @@ namespace Game.Tests
 			string save;
 			using (var first = new TestGame())
 			{
-				first.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton", "tap Back", "tap AddNew", "type input Bob", "tap saveButton");
+				first.AddBrusher().Do("tap Back");
+				first.AddBrusher("Bob");
 				save = first.SaveDir;
 			}
 			var game = new TestGame(save);

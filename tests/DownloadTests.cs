@@ -45,7 +45,7 @@ namespace Game.Tests
 		{
 			var g = new TestGame();
 			MakeZip(g, "Book_MICKEY");
-			g.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton", "tap Home");
+			g.AddBrusher().Do("tap Home");
 			Assert.Equal("Home", g.State);
 			WaitFor(g, () => Has(g, "Book_MICKEY"));
 		}

@@ -16,7 +16,7 @@ namespace Game.Tests
 		static TestGame WithBrusher(bool home = true, bool trainingMode = false)
 		{
 			var game = new TestGame(null, null, h => File.WriteAllText(Path.Combine(h.ContentDir, "resourcesbundle"), "Assets/AssetBundles/Intro_MICKEY.prefab\nAssets/AssetBundles/Intro_INCREDIBLES.prefab"));
-			game.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton");
+			game.AddBrusher();
 			Assert.Equal("BrushOrScan", game.State);
 			if (home)
 			{

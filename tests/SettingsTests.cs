@@ -118,7 +118,7 @@ namespace Game.Tests
 			string save;
 			using (var game = new TestGame())
 			{
-				game.Do("tap SingleButton", "tap okayButton", "tap AddNew", "type input Ann", "tap saveButton");
+				game.AddBrusher();
 				save = game.SaveDir;
 			}
 			using (var game = new TestGame(save))

@@ -36,6 +36,14 @@ namespace Game.Tests
 
 		public string State { get { return Host.State; } }
 
+		/// <summary>Passes the first-run screens, then adds a brusher with that name through EditBrusher (which goes on to BrushOrScan).</summary>
+		public TestGame AddBrusher(string name = "Ann")
+		{
+			if (State == "Initialize") Do("tap SingleButton", "tap okayButton");
+			Do("tap AddNew", "type input " + name, "tap saveButton");
+			return this;
+		}
+
 		/// <summary>The numbers the parents' age gate on screen asks for (its display spells them out).</summary>
 		public int[] GatePattern()
 		{
