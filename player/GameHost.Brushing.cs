@@ -34,6 +34,9 @@ namespace Player
 			// The Home panel's glint, a tween of the scene (UITweener is abstract).
 			var home = Root<HomePanel>();
 			if (home != null) home.glintTween = AddChild<TweenAlpha>(home, "glintTween");
+			// A new toothbrush is due every three months: Home prompts for one from a brusher's 90th day.
+			var homeLogic = Root<HomeLogic>();
+			if (homeLogic != null) homeLogic.daysBeforeBuyPrompt = 90;
 
 			// The rocket the fireworks show launches.
 			var brushing = Root<BubbleBrushingLogic>();

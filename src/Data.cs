@@ -42,6 +42,15 @@ public class Data : MonoBehaviour
 	{
 		StateStorage.SaveData(PersistentKey, Persistent);
 	}
+
+	/// <summary>The app goes to the background, as before it is closed: what was changed since the last save is kept.</summary>
+	private void OnApplicationPause(bool isPaused)
+	{
+		if (isPaused)
+		{
+			Save();
+		}
+	}
 }
 
 /// <summary>

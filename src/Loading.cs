@@ -321,7 +321,6 @@ public class Loading : MonoBehaviour
 
         // Marks the intro as played for later runs before the download starts.
         Data.Persistent.HasIntroPlayed = true;
-        Data.Save();
         DownloadAssetBundles();
         LoadingBar.SetActive(true);
 

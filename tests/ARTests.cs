@@ -36,7 +36,7 @@ namespace Game.Tests
 		{
 			using (var game = WithBrusher())
 			{
-				game.Do("tap Home", "tap SingleButton", "tap scanButton", "wait 29");
+				game.Do("tap Home", "tap scanButton", "wait 29");
 				Assert.DoesNotContain("NoMarkerScannedPanel", game.Screen());
 				game.Do("wait 2");
 				Assert.Contains("button retryButton", game.Screen());

@@ -34,12 +34,12 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Adds Ann, then goes Home (answering its new-toothbrush prompt).</summary>
+		/// <summary>Adds Ann, then goes Home.</summary>
 		static TestGame AtHome()
 		{
 			var game = new TestGame();
 			AddBrusher(game, "Ann");
-			game.Do("tap Home", "tap SingleButton");
+			game.Do("tap Home");
 			Assert.Equal("Home", game.State);
 			return game;
 		}

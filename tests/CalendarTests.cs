@@ -18,7 +18,7 @@ namespace Game.Tests
 		static TestGame Calendar()
 		{
 			var game = new TestGame();
-			game.AddBrusher().Do("tap Home", "tap SingleButton");
+			game.AddBrusher().Do("tap Home");
 			Data.Runtime.currentBrusher.calendar.Add(new CalendarEntry { date = Month.AddDays(D - 1), morning = true });
 			Data.Runtime.currentBrusher.calendar.Add(new CalendarEntry { date = Month.AddDays(D), morning = true, evening = true });
 			AchievementManager.Instance.CheckDaysAchievement(Month.AddDays(D));

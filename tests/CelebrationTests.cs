@@ -12,7 +12,7 @@ namespace Game.Tests
 		static TestGame WithBrusher(int rateCounter = 0, params CalendarEntry[] earlier)
 		{
 			var game = new TestGame(null, null, h => File.WriteAllText(Path.Combine(h.ContentDir, "resourcesbundle"), "Assets/AssetBundles/Intro_MICKEY.prefab"));
-			game.AddBrusher().Do("tap Home", "tap SingleButton");
+			game.AddBrusher().Do("tap Home");
 			Brusher.calendar.AddRange(earlier);
 			Brusher.AppRateCounter = rateCounter;
 			return game;

@@ -10,8 +10,8 @@ namespace Game.Tests
 		static readonly string HalfOfDay = DateTime.Now.Hour < 12 ? "Morning" : "Evening";
 
 		/// <summary>
-		/// A new brusher Ann added through EditBrusher, which goes on to BrushOrScan, then Home with its new-toothbrush
-		/// prompt answered; the content folder's resources bundle holds Mickey's and Jack's intros.
+		/// A new brusher Ann added through EditBrusher, which goes on to BrushOrScan, then Home; the content folder's
+		/// resources bundle holds Mickey's and Jack's intros.
 		/// </summary>
 		static TestGame WithBrusher(bool home = true, bool trainingMode = false)
 		{
@@ -21,8 +21,6 @@ namespace Game.Tests
 			if (home)
 			{
 				game.Do("tap Home");
-				Assert.Contains("NewBrushTime", game.Screen());
-				game.Do("tap SingleButton");
 				Assert.Equal("Home", game.State);
 			}
 			Data.Persistent.isTrainingMode = trainingMode;

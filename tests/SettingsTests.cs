@@ -41,37 +41,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MusicOffStopsTheMenuMusicAndStaysOffAfterARestart()
+		public void MusicOffAndTrainingOnFromHomesSettingsAreKeptAcrossARestart_AsIsTheAnsweredNewBrushPrompt()
 		{
 			string save;
 			using (var game = new TestGame())
 			{
+				game.AddBrusher();
+				Data.Runtime.currentBrusher.startDate = DateTime.Now.AddDays(-90);
+				game.Do("tap Home");
+				Assert.Contains("messageLabel: NewBrushTime", game.Screen());
+				game.Do("tap SingleButton");
 				PassGate(game);
 				Assert.True(AudioController.IsPlaying("Main Menu"));
-				game.Do("tap musicButton", "tap Back");
+				game.Do("tap musicButton", "tap trainingModeButton", "tap Back", "wait 1");
+				Assert.Equal("Home", game.State);
 				Assert.False(AudioController.IsPlaying("Main Menu"));
+				game.Do("quit");
 				save = game.SaveDir;
 			}
 			using (var game = new TestGame(save))
 			{
 				Assert.False(Data.Persistent.isMusicPlaying);
 				Assert.False(AudioController.IsPlaying("Main Menu"));
-			}
-		}
-
-		[Fact]
-		public void TrainingModeIsSetAndKeptAfterARestart()
-		{
-			string save;
-			using (var game = new TestGame())
-			{
-				PassGate(game);
-				game.Do("tap trainingModeButton", "tap Back");
-				save = game.SaveDir;
-			}
-			using (var game = new TestGame(save))
-			{
-				Assert.True(Data.Persistent.isTrainingMode);
+				game.Do("tap Ann", "tap okayButton", "tap Ann", "tap Home"); // past the one-time AR mode notice
+				Assert.Equal("Home", game.State);
+				Assert.DoesNotContain("NewBrushTime", game.Screen());
 				PassGate(game);
 				Assert.Contains("trainingButtonText:   [AAFFAA]On", game.Screen());
 			}

@@ -58,7 +58,7 @@ namespace Game.Tests
 			string save;
 			using (var first = Start())
 			{
-				first.Do("tap SingleButton", "tap VideoSkip", "wait 1");
+				first.Do("tap SingleButton", "tap VideoSkip", "wait 1", "quit");
 				save = first.SaveDir;
 			}
 			using (var second = Start(save))

@@ -13,7 +13,7 @@ namespace Game.Tests
 		static TestGame AtShelf(int brushStickers, bool achievement = false)
 		{
 			var game = new TestGame(null, null, h => File.WriteAllText(Path.Combine(h.ContentDir, "resourcesbundle"), "Assets/AssetBundles/Intro_MICKEY.prefab"));
-			game.AddBrusher().Do("tap Home", "tap SingleButton");
+			game.AddBrusher().Do("tap Home");
 			var brusher = Data.Runtime.currentBrusher;
 			brusher.SelectCharacter(Character.DUSTY, 0);
 			if (achievement)
