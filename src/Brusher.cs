@@ -156,7 +156,7 @@ public class Brusher
 				// Only the last entry is inspected, so the calendar must stay in date order for
 				// today's entry to be found; SortCalendarEntries restores that order.
 				CalendarEntry lastEntry = calendar[calendar.Count-1];
-				if (lastEntry.date.Month == DateTime.Now.Month)
+				if (lastEntry.date.Year == DateTime.Now.Year && lastEntry.date.Month == DateTime.Now.Month)
 				{
 					if (lastEntry.date.Day == DateTime.Now.Day)
 					{

@@ -17,6 +17,7 @@ public class CharIntroRoots : Singleton<CharIntroRoots>
 		for (int i = 0; i < roots.Length; i++)
 		{
 			roots[i].StartListening();
+			roots[i].OnCharReady -= HandleOnCharReady;
 			roots[i].OnCharReady += HandleOnCharReady;
 		}
 	}

@@ -43,6 +43,7 @@ public class CharacterRoot : MonoBehaviour
 	public void StartListening()
 	{
 		isReady = false;
+		arManager.OnMarkerFound -= HandleArManagerOnMarkerFound;
 		arManager.OnMarkerFound += HandleArManagerOnMarkerFound;
 	}
 

@@ -146,6 +146,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BrushingAfterHomeCalendarHomeGivesOneIntro_AndALastEntryAYearAgoDoesNotBlockToday()
+		{
+			using (var game = WithBrusher(home: false))
+			{
+				game.Do("tap Home", "tap calendarButton", "wait 3", "tap Home", "wait 2");
+				Assert.Equal("Home", game.State);
+				Data.Runtime.currentBrusher.calendar.Clear();
+				Data.Runtime.currentBrusher.calendar.Add(new CalendarEntry { date = DateTime.Now.AddYears(-1), morning = true, evening = true });
+				game.Do("tap brushButton", "wait 2");
+				Assert.Equal("CharacterIntro", game.State);
+				Assert.Single(UnityEngine.Object.FindObjectsOfType<CharRef>());
+			}
+		}
+
+		[Fact]
 		public void BrusherCalendarRules()
 		{
 			using (var game = WithBrusher())
