@@ -25,6 +25,9 @@ namespace Player
 			foreach (var b in new[] { panel.prevMonthButton, panel.nextMonthButton }) b.transform.SetParent(panel.normalView.transform, false);
 			foreach (var b in new[] { panel.parentPrevMonth, panel.parentNextMonth, panel.chooseBrusher }) b.transform.SetParent(panel.parentView.transform, false);
 			panel.titles = new[] { AddChild<UILabel>(panel, "title") };
+			// The parent view shows the album chosen in the edit by its icon.
+			panel.albumDisplay.transform.SetParent(panel.parentView.transform, false);
+			panel.albumIcon.transform.SetParent(panel.albumDisplay.transform, false);
 
 			// The edit's star buttons by their index, its albums (book ids 0 to 25 after its mapping) hidden until shown, and the grid it recentres.
 			var edit = logic.calendarEdit;

@@ -18,6 +18,7 @@ public class CalendarLogic : StateBase {
 	private GameObject m_activeSubPanel;
     public static bool addingNew = false;
 	bool _hasChosenAlbum;
+	Character _chosenAlbum;
 	public string homeButtonSFX;
 	public string skipButtonSFX;
 	CalendarEntry _curEntry;
@@ -81,6 +82,7 @@ public class CalendarLogic : StateBase {
 		_tapRecognizer.Raycaster = calendarManager.camera3d.GetComponent<ScreenRaycaster>();
 		_tapRecognizer.EventMessageTarget = calendarManager.gameObject;
 		_hasChosenAlbum = false;
+		calendarPanel.albumDisplay.SetActive(false);
 		StartCoroutine(EnableCalendarFromPopUp());
         if(addingNew)
         {
@@ -196,7 +198,12 @@ public class CalendarLogic : StateBase {
 
 	void HandleAlbumChosen(GameObject which)
 	{
-
+		// The album's index back to its sticker book, as CalendarEdit.OnShown maps a book to an index.
+		int album = which.GetComponent<GuiButton>().index;
+		_chosenAlbum = (Character)(album == 19 ? 23 : album > 19 ? album + 6 : album);
+		_hasChosenAlbum = true;
+		calendarPanel.albumIcon.spriteName = CharacterManager.Instance.GetCharacterByLegacyId((int)_chosenAlbum).Book.Name;
+		calendarPanel.albumDisplay.SetActive(true);
 	}
 
 	void HandleSelectOther(GuiButton button)
@@ -303,7 +310,7 @@ public class CalendarLogic : StateBase {
 			}
 		}
 
-		var character = Data.Runtime.currentBrusher.selectedCharacter;
+		var character = _hasChosenAlbum ? _chosenAlbum : Data.Runtime.currentBrusher.selectedCharacter;
 		if (character == Character.INCREDIBLES)
 		{
 			StartCoroutine(FinishModdingRewards());
@@ -370,12 +377,16 @@ public class CalendarLogic : StateBase {
 
 		if (stickerCountModifier > 0)
 		{
+			// GetNextImage awards from the selected character's book.
+			var selected = Data.Runtime.currentBrusher.selectedCharacter;
+			Data.Runtime.currentBrusher.selectedCharacter = character;
 			for (int i = 0; i < stickerCountModifier; i++)
 			{
 				ImageManager.says.GetNextImage();
 				ImageManager.says.brushAward.when = _curEntry.date.Date;
 				Data.Runtime.currentBrusher.AddUnlockedSticker(ImageManager.says.brushAward);
 			}
+			Data.Runtime.currentBrusher.selectedCharacter = selected;
 		}
 		else if (stickerCountModifier < 0)
 		{

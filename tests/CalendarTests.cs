@@ -120,6 +120,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ChoosingAnAlbumInTheEditAwardsTheDaysStickersFromItsBook()
+		{
+			using (var game = ParentCalendar())
+			{
+				var ann = Data.Runtime.currentBrusher;
+				ann.AddUnlockedSticker(new StickerUnlocked { character = Character.MICKEY, achievementID = -1, when = Month });
+				ann.AddUnlockedSticker(new StickerUnlocked { character = Character.BB8, achievementID = -1, when = Month });
+				game.Do("tap 17");
+				Assert.Contains("button dragPanel/Album9\n  button dragPanel/Album21\n", game.Screen());
+				game.Do("tap Album21", "tap CalendarEdit/fullStar", "tap CalendarEdit/doneButton", "wait 1");
+				Assert.Contains("sprite albumDisplay/albumIcon: Book_BB8", game.Screen());
+				Assert.Equal(2, ann.stickerUnlocks.Count(s => s.character == Character.BB8 && s.when.Date == Month.AddDays(16)));
+				Assert.Equal(Character.MICKEY, ann.selectedCharacter);
+			}
+		}
+
+		[Fact]
 		public void EditingAStarDownRemovesThatDaysBrushStickersAndNoneRemovesTheDay()
 		{
 			using (var game = ParentCalendar())
