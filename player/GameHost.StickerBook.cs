@@ -1,4 +1,4 @@
-// The host's set-up of what the Main scene holds for the sticker book: the download indicator's panel index, the state's page slots and arrows, and the [STICKERBOOK] prefab StickerBookLogic loads from Resources.
+// The host's set-up of what the Main scene holds for the sticker book: the download indicator and progress popup, the bundled stickers, the state's page slots and arrows, and the [STICKERBOOK] prefab StickerBookLogic loads from Resources.
 using System.Linq;
 using UnityEngine;
 
@@ -10,8 +10,20 @@ namespace Player
 		{
 			var logic = Root<StickerBookLogic>();
 			if (logic == null) return;
-			// StickerBookLogic shows and hides the download indicator by this index.
-			Root<DownloadingOverlay>().index = 99;
+			// StickerBookLogic shows and hides the download indicator by this index; its alert shows when a download fails.
+			var overlay = Root<DownloadingOverlay>();
+			overlay.index = 99;
+			var alert = AddChild<UISprite>(overlay, "alert");
+			alert.spriteName = "Alert";
+			alert.gameObject.SetActive(false);
+			// The progress popup's buttons under the view each belongs to.
+			var progress = Root<ProgressPanel>();
+			foreach (var b in new Component[] { progress.buttonRetry, progress.buttonCloseRetry }) b.transform.SetParent(progress.displayFailed.transform, false);
+			foreach (var b in new Component[] { progress.progressBar, progress.buttonCloseProgress }) b.transform.SetParent(progress.displayProgress.transform, false);
+			progress.buttonCloseSuccess.transform.SetParent(progress.displaySuccess.transform, false);
+			// The stickers the game bundles: each book's prefetched ones, blank.
+			foreach (var sticker in Resources.Load<CharacterList>("CharacterList").Characters.SelectMany(d => d.Book.PrefetchedStickersList))
+				Resources.Registered["Prefetched/" + sticker.BigImageName] = new Texture2D(2, 2) { name = sticker.BigImageName };
 			// The book's parts come from the prefab, so the scene leaves them empty; it holds the two page slots, and
 			// the arrows on the book panel, hidden until a book opens.
 			foreach (var f in new[] { "bookManager", "bookSelectionManager", "coverFlowController" }) { Object.DestroyImmediate(((Component)Get(logic, f)).gameObject); Set(logic, f, null); }

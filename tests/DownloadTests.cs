@@ -11,13 +11,13 @@ namespace Game.Tests
 {
 	public class DownloadTests
 	{
-		/// <summary>Puts Stickers/&lt;book&gt;.zip with two sticker images in the content folder.</summary>
-		static void MakeZip(TestGame g, string book)
+		/// <summary>Puts Stickers/&lt;book&gt;.zip with three sticker images in the content folder.</summary>
+		internal static void MakeZip(TestGame g, string book)
 		{
 			string path = Path.Combine(g.ContentDir, "Stickers", book + ".zip");
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
-				foreach (var n in new[] { "01", "02" })
+				foreach (var n in new[] { "01", "02", "03" })
 					using (var s = zip.CreateEntry(book + "_Sticker" + n + ".jpg").Open()) s.WriteByte(1);
 		}
 
@@ -30,7 +30,7 @@ namespace Game.Tests
 		static bool Has(TestGame g, string book) { return File.Exists(Path.Combine(g.SaveDir, book + "_Sticker02.jpg")); }
 
 		/// <summary>Runs simulated time (and real time for the unzip thread) until the condition holds.</summary>
-		static void WaitFor(TestGame g, Func<bool> done, Action eachStep = null)
+		internal static void WaitFor(TestGame g, Func<bool> done, Action eachStep = null)
 		{
 			for (int i = 0; i < 200 && !done(); i++) { g.Host.Run(0.1f); Thread.Sleep(10); if (eachStep != null) eachStep(); }
 			Assert.True(done());

@@ -7,15 +7,17 @@ namespace Game.Tests
 	public class StickerBookTests
 	{
 		/// <summary>
-		/// Ann, added through EditBrusher and brushing with Dusty, has earned Dusty stickers as the game gives them (an
-		/// achievement sticker first when asked, then brushing stickers), and opens the sticker book from Home.
+		/// Ann, added through EditBrusher and brushing with Dusty (so Home queues Dusty's book first, and its download
+		/// fails), has earned Dusty stickers as the game gives them (an achievement sticker first when asked, then brushing
+		/// stickers), and opens the sticker book from Home.
 		/// </summary>
 		static TestGame AtShelf(int brushStickers, bool achievement = false)
 		{
 			var game = new TestGame(null, null, h => File.WriteAllText(Path.Combine(h.ContentDir, "resourcesbundle"), "Assets/AssetBundles/Intro_MICKEY.prefab"));
-			game.AddBrusher().Do("tap Home");
+			game.AddBrusher();
 			var brusher = Data.Runtime.currentBrusher;
 			brusher.SelectCharacter(Character.DUSTY, 0);
+			game.Do("tap Home");
 			if (achievement)
 			{
 				ImageManager.says.GetNextImage(null, 0);
@@ -42,13 +44,20 @@ namespace Game.Tests
 		static string[] Page(StickerBookLogic book) { return book.pages[0].stickerButton.Select(b => b.disTexture.mainTexture.name).ToArray(); }
 
 		[Fact]
-		public void EarnedStickersAppearOnTheirBooksFirstPage()
+		public void EarnedStickersAppearOnTheirBooksFirstPage_OnePastThePrefetchedOnesOnceItsBookIsDownloaded()
 		{
 			using (var game = AtShelf(3))
 			{
 				var book = OpenDusty(game);
-				Assert.Equal(new[] { "Book_DUSTY_Sticker01", "Book_DUSTY_Sticker02", "Book_DUSTY_Sticker03" }.Concat(Enumerable.Repeat("emptySticker", 5)), Page(book));
+				Assert.Equal(new[] { "Book_DUSTY_Sticker01", "Book_DUSTY_Sticker02", "noDownload_small" }.Concat(Enumerable.Repeat("emptySticker", 5)), Page(book));
 				Assert.Contains("button forwardButton", game.Screen());
+				DownloadTests.MakeZip(game, "Book_DUSTY");
+				game.Do("tap downloading");
+				string sticker = Path.Combine(game.SaveDir, "Book_DUSTY_Sticker03.jpg");
+				DownloadTests.WaitFor(game, () => File.Exists(sticker));
+				game.Do("tap Back", "wait 1");
+				OpenDusty(game);
+				Assert.Equal(File.ReadAllBytes(sticker), ((UnityEngine.Texture2D)book.pages[0].stickerButton[2].disTexture.mainTexture).EncodeToJPG());
 			}
 		}
 

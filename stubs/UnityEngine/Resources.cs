@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources, TextAsset, JsonUtility and SceneManager: resources from src/Resources copied beside the binaries, prefabs the host registers, blank placeholders for missing art.
+// Stand-in for UnityEngine.Resources, TextAsset, JsonUtility and SceneManager: resources from src/Resources copied beside the binaries, prefabs the host registers, blank placeholders for missing art (null for a sticker not bundled under Prefetched/).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,6 +83,8 @@ namespace UnityEngine
 		static Object Placeholder(string path, Type type)
 		{
 			string name = Path.GetFileName(path);
+			// The stickers the game bundles are the ones the host registered under Prefetched/; any other is not shipped.
+			if (path.StartsWith("Prefetched/")) return null;
 			if (type == typeof(Object) || type == typeof(GameObject))
 			{
 				bool was = Engine.creatingAssets; Engine.creatingAssets = true;
