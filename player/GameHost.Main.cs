@@ -82,17 +82,39 @@ namespace Player
 			var gate = Root<AgeGatePanel>();
 			if (gate != null)
 				gate.numButtons = Enumerable.Range(1, 9).Select(i => { var b = AddChild<GuiButton>(gate, i.ToString()); b.index = i; return b; }).ToArray();
-			// The how-to videos: each thumbnail takes touches through its collider, each player has its
-			// file's URL, and the skip button under the video camera calls VideoSkip.OnSkipVideo.
+			// Settings' pages: the main page's buttons (each with its label) in its grid, and the sub-pages, hidden until
+			// opened: help with its drag panel, and the how-to videos, whose thumbnails take touches through their colliders.
+			// Each video player has its file's URL, and the video camera holds the skip button.
 			var settings = Root<SettingsLogic>();
 			if (settings != null)
 			{
-				foreach (var v in new[] { settings.settingsPanel.videoA, settings.settingsPanel.videoB, settings.settingsPanel.videoC }) Ensure<BoxCollider>(v.transform);
+				var page = settings.settingsPanel;
+				page.buttonGrid.transform.SetParent(page.mainPanel.transform, false);
+				foreach (var b in new Component[] { page.musicButton, page.trainingModeButton, page.legalDisclaimerButton, page.termsOfUseButton, page.appHelpButton, page.emailCaptureButton, page.introVideoButton, page.editCalendarButton, page.dentistRewardsButton })
+					b.transform.SetParent(page.buttonGrid.transform, false);
+				page.musicButtonText.transform.SetParent(page.musicButton.transform, false);
+				page.trainingButtonText.transform.SetParent(page.trainingModeButton.transform, false);
+				page.helpDrag.transform.SetParent(page.appHelpPanel.transform, false);
+				foreach (var v in new[] { page.videoA, page.videoB, page.videoC }) { v.transform.SetParent(page.howToVideosPanel.transform, false); Ensure<BoxCollider>(v.transform); }
+				foreach (var sub in new[] { page.legalDisclaimerPanel, page.appHelpPanel, page.emailCapturePanel, page.howToVideosPanel }) sub.SetActive(false);
 				settings.VideoA.url = "https://videos.example/HowToVideoA.mp4";
 				settings.VideoB.url = "https://videos.example/HowToVideoB.mp4";
 				settings.VideoC.url = "https://videos.example/HowToVideoC.mp4";
-				settings.VideoSkip.transform.SetParent(settings.VideoCameraObj.transform, false);
-				UIEventListener.Get(settings.VideoSkip.gameObject).onClick += go => settings.VideoSkip.OnSkipVideo();
+				SetUpVideoCamera(settings.VideoCameraObj, settings.VideoSkip);
+			}
+			var intro = Root<CharacterIntroLogic>();
+			if (intro != null) SetUpVideoCamera(intro.VideoCameraObj, intro.VideoSkip);
+			// The popup's buttons (each with its label) in front of it, where PopUpLogic finds CancelButton on Escape.
+			var popup = Root<PopupPanel>();
+			if (popup != null) SetUpPopup(popup);
+			// The debug build's marker preview on the brush detection panel: the button that shows it, and one button per
+			// character (its index the character's number, its collider as the scene's), hidden until shown.
+			var detection = Root<BrushDetectionLogic>();
+			if (detection != null)
+			{
+				foreach (var part in new Component[] { detection.showAnimButton, detection.previewButtons.transform }) part.transform.SetParent(detection.brushDetectionPanel.transform, false);
+				detection.characterPreviewButtons = Enum.GetValues(typeof(Character)).Cast<Character>().Select(c => { var b = AddChild<GuiButton>(detection.previewButtons.transform, "Preview_" + c); Ensure<BoxCollider>(b); b.index = (int)c; return b; }).ToArray();
+				detection.previewButtons.SetActive(false);
 			}
 			// The slot prefab the dentist rewards panel clones, its label the "DisplayText" child it scales.
 			var rewards = Root<DentistRewardsPanel>();

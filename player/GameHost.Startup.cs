@@ -19,11 +19,42 @@ namespace Player
 			Fill(loading, 0);
 			// The intro video's file, which the scene's VideoPlayer names.
 			loading.IntroLong.url = "https://videos.example/IntroLong.mp4";
-			// The skip button under the video camera calls VideoSkip.OnSkipVideo; the camera and the loading bar are off until the code shows them.
-			loading.VideoSkip.transform.SetParent(loading.VideoCameraObj.transform, false);
-			UIEventListener.Get(loading.VideoSkip.gameObject).onClick += go => loading.VideoSkip.OnSkipVideo();
-			loading.VideoCameraObj.SetActive(false);
+			// The video camera and the loading bar are off until the code shows them.
+			SetUpVideoCamera(loading.VideoCameraObj, loading.VideoSkip);
 			loading.LoadingBar.SetActive(false);
+			// The first-run popup, answered with its single button, and NoInternet, where OK retries and Cancel quits: each
+			// with its own buttons and message.
+			SetUpPopup(loading.popupPanel, "Downloading", single: "Ok");
+			SetUpPopup(loading.NoInternetPopup, "DownloadFailTitle", "Retry", "Cancel");
+		}
+
+		/// <summary>A video camera as the scenes hold it: off until the code shows it, the skip button under it calling VideoSkip.OnSkipVideo.</summary>
+		static void SetUpVideoCamera(GameObject camera, VideoSkip skip)
+		{
+			skip.transform.SetParent(camera.transform, false);
+			UIEventListener.Get(skip.gameObject).onClick += go => skip.OnSkipVideo();
+			camera.SetActive(false);
+		}
+
+		/// <summary>
+		/// A popup's buttons, each with its label, in front of it (ZDepthFrontChild). A popup of fixed content also has its
+		/// message and button labels localized by key, and shows only the buttons that have a label.
+		/// </summary>
+		static void SetUpPopup(PopupPanel popup, string message = null, string ok = null, string cancel = null, string single = null)
+		{
+			var front = Child(popup, "ZDepthFrontChild");
+			var buttons = new[] { popup.OkButton, popup.CancelButton, popup.SingleButton };
+			var labels = new[] { popup.OkLabel, popup.CancelLabel, popup.SingleButtonLabel };
+			var keys = new[] { ok, cancel, single };
+			for (int i = 0; i < buttons.Length; i++)
+			{
+				buttons[i].transform.SetParent(front, false);
+				labels[i].transform.SetParent(buttons[i].transform, false);
+				if (message == null) continue;
+				buttons[i].gameObject.SetActive(keys[i] != null);
+				if (keys[i] != null) labels[i].gameObject.AddComponent<UILocalize>().key = keys[i];
+			}
+			if (message != null) popup.messageLabel.gameObject.AddComponent<UILocalize>().key = message;
 		}
 
 		/// <summary>The scene's shown Unity UI texts (the tip and the download progress) and the intro video's skip button while it plays.</summary>

@@ -90,13 +90,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AHowToVideoPlaysWithoutTheMenuMusicAndSkipEndsIt()
+		public void EscapeClosesTheCameraNotice_AHowToVideoIsReachedOnItsPageAndPlaysWithoutTheMenuMusicAndSkipEndsIt()
 		{
 			using (var game = new TestGame())
 			{
 				Directory.CreateDirectory(Path.Combine(game.ContentDir, "videos.example"));
 				File.WriteAllText(Path.Combine(game.ContentDir, "videos.example", "HowToVideoB.mp4"), "");
+				Assert.Contains("messageLabel: CameraPermission", game.Screen());
+				game.Do("key Escape");
+				Assert.Equal("WhatsNew", game.State);
+				game.Do("tap okayButton");
 				PassGate(game);
+				Assert.Contains("no active object videoB", game.Do("tap videoB"));
 				game.Do("tap introVideoButton", "tap videoB");
 				Assert.True(Logic.VideoB.enabled && Logic.VideoCameraObj.activeSelf);
 				Assert.False(AudioController.IsPlaying("Main Menu"));
