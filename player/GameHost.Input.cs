@@ -45,14 +45,14 @@ namespace Player
 			return false;
 		}
 
-		/// <summary>The texts, sprites, buttons and inputs of the object's active children, each named with its parent.</summary>
+		/// <summary>The texts (with their fonts), sprites, buttons and inputs of the object's active children, each named with its parent.</summary>
 		static IEnumerable<string> Describe(GameObject root)
 		{
 			foreach (var t in root.GetComponentsInChildren<Transform>())
 			{
 				string name = t.parent != null && t != root.transform && t.parent != root.transform ? t.parent.name + "/" + t.name : t.name;
 				var label = t.GetComponent<UILabel>();
-				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) yield return "text " + name + ": " + label.text;
+				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) yield return "text " + name + ": " + label.text + (label.font != null ? " (font " + label.font.name + ")" : "");
 				var sprite = t.GetComponent<UISprite>();
 				if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) yield return "sprite " + name + ": " + sprite.spriteName;
 				if (t.GetComponent<GuiButton>() != null || t.GetComponent<UIEventListener>() != null || t.GetComponent<Collider>() != null) yield return "button " + name;

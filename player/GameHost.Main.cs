@@ -133,6 +133,10 @@ namespace Player
 			foreach (var fx in new[] { "FX_StarBurst", "FX_SquareButton_Single", "FX_WideButton01_Single", "FX_CircleFlash_Small", "FX_CircleFlash_Large", "FX_FullParticle_Star", "FX_FullParticle_Streeks", "FX_HalfParticle" })
 				PathologicalGames.PoolManager.Pools["FX"].prefabs[fx] = Prefab(fx, typeof(ParticleSystem));
 			SetUpCalendar();
+			// The panels' labels take the language's font: titles and button labels the title font, body texts the regular
+			// one. GuiManager, before LanguageSet in the scene, hides the panels before LanguageSet's first OnLocalize.
+			foreach (var label in Resources.FindObjectsOfTypeAll<UILabel>().Where(l => l.GetComponentInParent<GuiPanel>() != null))
+				Ensure<LocalizeFont>(label).style = label.name.IndexOf("title", StringComparison.OrdinalIgnoreCase) >= 0 || label.GetComponentInParent<GuiButton>() != null ? FontManager.FontType.Title : FontManager.FontType.Regular;
 		}
 
 		/// <summary>

@@ -51,8 +51,8 @@ namespace Game.Tests
 
 		static int BrushStickersOn(int day) { return Data.Runtime.currentBrusher.stickerUnlocks.Count(s => s.achievementID < 0 && s.when.Date == Month.AddDays(day - 1)); }
 
-		/// <summary>The screen's texts and sprites without the parent names the host puts before them.</summary>
-		static string Plain(string screen) { return System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(screen, @"  button [^\n]*\n", ""), @"(text|sprite) [^:\n]*/", "$1 "); }
+		/// <summary>The screen's texts and sprites without the parent names and the fonts the host puts beside them.</summary>
+		static string Plain(string screen) { return System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(screen, @"  button [^\n]*\n| \(font [^)\n]*\)", ""), @"(text|sprite) [^:\n]*/", "$1 "); }
 
 		[Fact]
 		public void TheCalendarShowsThisMonthWithEachDaysHalfOrFullStarAndAchievement()

@@ -23,16 +23,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ALabelTakesTheFontOfTheLanguageAndTheLKeyMovesOn()
+		public void TheScenesLabelsTakeTheFontOfTheLanguageAndTheLKeyMovesOn()
 		{
-			var game = new TestGame(setUp: h => h.Culture = "fr-FR");
-			var label = new GameObject("Title").AddComponent<UILabel>();
-			label.gameObject.AddComponent<LocalizeFont>().style = FontManager.FontType.Title;
-			game.Do("wait 0.1");
-			Assert.Equal("FrenchTitle", label.font.name);
+			var log = new StringWriter();
+			var game = new TestGame(setUp: h => { h.Culture = "fr-FR"; UnityEngine.Debug.Output = log; });
+			Assert.Contains("text messageLabel: La caméra sert à scanner les produits. (font FrenchRegular)", game.Screen());
 			game.Do("key L");
 			Assert.Equal("English", Localization.instance.currentLanguage);
-			Assert.Equal("EnglishTitle", label.font.name);
+			Assert.Contains("text messageLabel: La caméra sert à scanner les produits. (font EnglishRegular)", game.Screen());
+			Assert.DoesNotContain("Exception", log.ToString()); // LanguageSet's first OnLocalize reached no LocalizeFont before its Start
 		}
 
 		[Fact]

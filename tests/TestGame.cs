@@ -48,7 +48,7 @@ namespace Game.Tests
 		public int[] GatePattern()
 		{
 			string[] words = { "", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
-			string shown = Screen().Split('\n').Single(l => l.Contains("numDisplay: ")).Split(": ")[1];
+			string shown = Screen().Split('\n').Single(l => l.Contains("numDisplay: ")).Split(": ")[1].Split(" (font ")[0];
 			return shown.Split(", ").Select(n => Array.IndexOf(words, n)).ToArray();
 		}
 		public string Screen() { return string.Join("\n", Host.Screen(true)); }

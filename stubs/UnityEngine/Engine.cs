@@ -89,13 +89,12 @@ namespace UnityEngine
 			if (c.gameObject.activeInHierarchy) Wake(b);
 		}
 
-		/// <summary>Ends a scene set-up: wakes every behaviour made since it began, as Unity does after loading a scene.</summary>
+		/// <summary>Ends a scene set-up: wakes every behaviour made since it began in the scene's order, each one's OnEnable just after its Awake, as Unity does after loading a scene.</summary>
 		public static void Activate()
 		{
 			loadingScene = false;
 			var list = pendingAwake.ToList(); pendingAwake.Clear();
-			foreach (var b in list) if (!b.destroyed && !b.awoken && b.gameObject.activeInHierarchy && !b.gameObject.isAsset) { b.awoken = true; CallMessage(b, "Awake"); }
-			foreach (var b in list) if (!b.destroyed && b.awoken && b.enabledValue && b.gameObject.activeInHierarchy && !b.enabledCalled) { b.enabledCalled = true; CallMessage(b, "OnEnable"); }
+			foreach (var b in list) if (!b.destroyed && !b.awoken && b.gameObject.activeInHierarchy && !b.gameObject.isAsset) Wake(b);
 		}
 
 		static void Wake(Behaviour b)
