@@ -13,7 +13,9 @@ namespace Player
 			"Data", "GuiManager", "ButtonBar", "PopUpLogic", "Transition", "CharacterManager", "ImageManager",
 			"AchievementManager", "FXManager", "DownloadManager", "DownloadProgressLogic",
 			"AugmentedRealityManager", "CharIntroRoots", "PosePicker", "AudioController", "UICamera",
-			"LanguageSet", "FontManager", "LocalizationToggle", "AnalyticsManager"
+			"LanguageSet", "FontManager", "LocalizationToggle", "AnalyticsManager",
+			// A development build's overlays (Debug.isDebugBuild is true here).
+			"DrawVersion", "InGameBuilderInfo", "DevCon", "PersistantDataUser"
 		};
 
 		/// <summary>The languages in the order FontManager reads its font names.</summary>
@@ -135,8 +137,9 @@ namespace Player
 			SetUpCalendar();
 			// The panels' labels take the language's font: titles and button labels the title font, body texts the regular
 			// one. GuiManager, before LanguageSet in the scene, hides the panels before LanguageSet's first OnLocalize.
-			foreach (var label in Resources.FindObjectsOfTypeAll<UILabel>().Where(l => l.GetComponentInParent<GuiPanel>() != null))
-				Ensure<LocalizeFont>(label).style = label.name.IndexOf("title", StringComparison.OrdinalIgnoreCase) >= 0 || label.GetComponentInParent<GuiButton>() != null ? FontManager.FontType.Title : FontManager.FontType.Regular;
+			if (Root<FontManager>() != null)
+				foreach (var label in Resources.FindObjectsOfTypeAll<UILabel>().Where(l => l.GetComponentInParent<GuiPanel>() != null))
+					Ensure<LocalizeFont>(label).style = label.name.IndexOf("title", StringComparison.OrdinalIgnoreCase) >= 0 || label.GetComponentInParent<GuiButton>() != null ? FontManager.FontType.Title : FontManager.FontType.Regular;
 		}
 
 		/// <summary>

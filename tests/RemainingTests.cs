@@ -35,6 +35,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheDevelopmentOverlaysShowTheBuildNumberAndThePlusListsTheBrushers()
+		{
+			var game = new TestGame().AddBrusher();
+			Assert.Contains("gui label Build Number: 1", game.Screen());
+			Assert.DoesNotContain("gui label Ann", game.Screen());
+			game.Do("tap +");
+			Assert.Contains("gui button -\ngui label Ann", game.Screen());
+		}
+
+		[Fact]
 		public void TheGalleryFlipsItsThumbnailsAroundTheSelectedOne()
 		{
 			var game = new TestGame();

@@ -1,4 +1,4 @@
-// Stand-in for the Swrve analytics wrapper (ALVOVIA.Platforms.SwrveManager): keeps every event it is given in a public list; it ships its SwrveManager prefab in Resources as the plug-in does.
+// Stand-in for the Swrve analytics wrapper (ALVOVIA.Platforms.SwrveManager): writes its init and every event it is given with Debug.Log and keeps the events in a public list; it ships its SwrveManager prefab in Resources as the plug-in does.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -38,17 +38,23 @@ namespace ALVOVIA.Platforms.SwrveManager
 		void Awake() { current = this; }
 		void OnDestroy() { if (current == this) current = null; }
 
-		public void InitWithAnalyticsKeySecret(int appId, string apiKey) { AppId = appId; ApiKey = apiKey; }
+		public void InitWithAnalyticsKeySecret(int appId, string apiKey)
+		{
+			AppId = appId; ApiKey = apiKey;
+			Debug.Log("Swrve init: app " + appId + ", key " + apiKey);
+		}
 
 		public void LogGenericAction(string name, Dictionary<string, object> payload)
 		{
-			Events.Add(new SwrveEvent { Kind = "generic", Name = name, Payload = new Dictionary<string, object>(payload ?? new Dictionary<string, object>()) });
+			Add(new SwrveEvent { Kind = "generic", Name = name, Payload = new Dictionary<string, object>(payload ?? new Dictionary<string, object>()) });
 		}
 
 		public void LogTimingAction(Analytics.TimingAnalytics timing)
 		{
-			Events.Add(new SwrveEvent { Kind = "timing", Name = timing.Name, Payload = { { "time", timing.Seconds } } });
+			Add(new SwrveEvent { Kind = "timing", Name = timing.Name, Payload = { { "time", timing.Seconds } } });
 		}
+
+		static void Add(SwrveEvent e) { Events.Add(e); Debug.Log("Swrve event: " + e); }
 	}
 }
 

@@ -35,7 +35,7 @@ namespace UnityEngine
 		{
 			objects.Clear(); liveScriptables.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
 			FrameCount = 0; Time.Reset(); creatingAssets = false; loadingScene = false; PendingScene = null; CurrentScene = "";
-			Input.Reset(); Application.ResetQuit();
+			Input.Reset(); Application.ResetQuit(); GUI.PressNext = null; GUI.Drawn = new List<string>();
 		}
 
 		internal static void Register(GameObject go) { objects.Add(go); }
@@ -291,7 +291,9 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (var b in Live()) if (b.started && !b.destroyed && b.isActiveAndEnabled) CallMessage(b, "LateUpdate");
+			GUI.BeginPass();
 			foreach (var b in Live()) if (b.started && !b.destroyed && b.isActiveAndEnabled) CallMessage(b, "OnGUI");
+			GUI.EndPass();
 			RunCoroutines(true);
 			foreach (var d in destroyQueue.ToList())
 				if (Time.time >= d.Value - 1e-4f) { destroyQueue.Remove(d); DestroyNow(d.Key); }

@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine's Plane (real ray intersection), immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin), Gizmos and Cursor: GUI draws nothing and its buttons are never pressed.
+// Stand-in for UnityEngine's Plane (real ray intersection), immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin), Gizmos and Cursor: GUI keeps the label and button texts each OnGUI pass draws, and presses the button the host names on the next pass.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	/// <summary>The plane through a point with the given normal: Dot(normal, p) + distance == 0.</summary>
@@ -32,9 +34,22 @@ namespace UnityEngine
 	{
 		public static Color color = Color.white;
 		public static GUISkin skin = new GUISkin();
-		public static void Label(Rect position, string text) { }
+		/// <summary>What the last OnGUI pass drew, in order: "label TEXT" and "button TEXT".</summary>
+		public static List<string> Drawn = new List<string>();
+		/// <summary>The text of the button the next OnGUI pass presses.</summary>
+		public static string PressNext;
+		static List<string> drawing = new List<string>();
+		static bool pressing;
+
+		internal static void BeginPass() { drawing = new List<string>(); pressing = PressNext != null; }
+		internal static void EndPass() { Drawn = drawing; if (pressing) PressNext = null; }
+		internal static void Draw(string kind, string text) { drawing.Add(kind + " " + text); }
+		/// <summary>Draws the button; true on the pass that presses it.</summary>
+		internal static bool DrawButton(string text) { Draw("button", text); return pressing && text == PressNext; }
+
+		public static void Label(Rect position, string text) { Draw("label", text); }
 		public static void Box(Rect position, string text) { }
-		public static bool Button(Rect position, string text) { return false; }
+		public static bool Button(Rect position, string text) { return DrawButton(text); }
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static void EndGroup() { }
 	}
@@ -46,8 +61,8 @@ namespace UnityEngine
 		public static void BeginArea(Rect screenRect) { }
 		public static void BeginArea(Rect screenRect, GUIStyle style) { }
 		public static void EndArea() { }
-		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static void Label(string text, params GUILayoutOption[] options) { GUI.Draw("label", text); }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.DrawButton(text); }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
