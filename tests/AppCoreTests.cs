@@ -82,19 +82,5 @@ namespace Game.Tests
 				Assert.False(panel.IsActive || panel.gameObject.activeSelf);
 			}
 		}
-
-		[Fact]
-		public void SavedDataComesBackThroughStateStorage()
-		{
-			using (var game = new TestGame())
-			{
-				Data.Persistent.isTrainingMode = true;
-				Data.Persistent.brushers.Add(new Brusher { name = Utilities.EncryptData("Ann") });
-				Data.Instance.Save(false);
-				var loaded = StateStorage.LoadData<PersistentData>(Data.PersistentKey, true);
-				Assert.True(loaded.isTrainingMode);
-				Assert.Equal("Ann", loaded.brushers.Single().name.DecryptData());
-			}
-		}
 	}
 }

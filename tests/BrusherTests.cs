@@ -6,22 +6,13 @@ namespace Game.Tests
 {
 	public class BrusherTests
 	{
-		/// <summary>Passes the first-run screens and adds a brusher with that name through EditBrusher.</summary>
-		static void AddBrusher(TestGame game, string name)
-		{
-			if (game.State == "Initialize") game.Do("tap SingleButton", "tap okayButton");
-			game.Do("tap AddNew");
-			Assert.Equal("EditBrusher", game.State);
-			game.Do("type input " + name, "tap saveButton");
-		}
-
 		[Fact]
 		public void AddedBrushersAreKeptAcrossARestartWithTheirNames()
 		{
 			string save;
 			using (var game = new TestGame())
 			{
-				AddBrusher(game, "Ann");
+				game.AddBrusher("Ann");
 				Assert.Equal("Ann", Data.Runtime.currentBrusher.name.DecryptData());
 				Assert.True(Data.Runtime.currentBrusher.wasSaved);
 				save = game.SaveDir;
@@ -38,7 +29,7 @@ namespace Game.Tests
 		static TestGame AtHome()
 		{
 			var game = new TestGame();
-			AddBrusher(game, "Ann");
+			game.AddBrusher("Ann");
 			game.Do("tap Home");
 			Assert.Equal("Home", game.State);
 			return game;
@@ -100,7 +91,7 @@ namespace Game.Tests
 		{
 			using (var game = new TestGame())
 			{
-				AddBrusher(game, "");
+				game.AddBrusher("");
 				Assert.Equal("NewBrusher", Data.Runtime.currentBrusher.name.DecryptData());
 			}
 		}

@@ -147,12 +147,15 @@ namespace Game.Tests
 
 				game.Do("tap Settings");
 				game.Do(game.GatePattern().Select(n => "tap " + n).ToArray());
+				game.Do("tap dentistRewardsButton", "wait 1", "tap Back", "wait 1");
+				Assert.Equal("Settings", game.State);
 				game.Do("tap dentistRewardsButton", "wait 1", "tap nextAchieveButton", "tap okButton", "wait 2");
 				Assert.Equal("Celebrate", game.State);
 				string screen = game.Screen();
 				Assert.Contains("sprite achievementSprite: Reward_FirstAppt", screen);
 				Assert.DoesNotContain("CelebratePhaseOnePanel", screen);
 				Assert.Equal(2, Brusher.dentistRewards.Count);
+				Assert.Contains(Brusher.stickerUnlocks, s => s.isDentistReward && s.achievementID == (int)DentistReward.FirstAppt);
 				Assert.Contains("panel: CelebratePhaseFourPanel", Phase(game, "CelebratePhaseThreePanel"));
 				Assert.DoesNotContain("CelebratePhase", Phase(game, "CelebratePhaseFourPanel"));
 				Assert.Equal("Home", game.State);

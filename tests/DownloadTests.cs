@@ -40,8 +40,12 @@ namespace Game.Tests
 
 		static bool Shown(TestGame g, string panel) { return g.Host.ShownPanels().Any(p => p.name == panel); }
 
+		/// <summary>
+		/// Only Mickey's (the selected character's) zip is in the content folder, and Home queues every book: a book fetched
+		/// before Mickey's would fail three times and stop the queue, so Mickey's book arrives only when it is fetched first.
+		/// </summary>
 		[Fact]
-		public void HomeQueuesTheSelectedCharactersBookFirst()
+		public void HomeFetchesTheSelectedCharactersBookFirst()
 		{
 			var g = new TestGame();
 			MakeZip(g, "Book_MICKEY");

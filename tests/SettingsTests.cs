@@ -112,28 +112,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ADentistRewardGivesTheBrusherThatAchievementAndStickerAndCelebrates()
-		{
-			string save;
-			using (var game = new TestGame())
-			{
-				game.AddBrusher();
-				save = game.SaveDir;
-			}
-			using (var game = new TestGame(save))
-			{
-				PassGate(game);
-				game.Do("tap dentistRewardsButton", "wait 1", "tap Back", "wait 1");
-				Assert.Equal("Settings", game.State);
-				game.Do("tap dentistRewardsButton", "wait 1", "tap nextAchieveButton", "tap okButton", "wait 2");
-				Assert.Equal("Celebrate", game.State);
-				var brusher = Data.Persistent.brushers.Single();
-				Assert.Equal((int)DentistReward.FirstAppt, brusher.dentistRewards.Single().identifier);
-				Assert.Contains(brusher.stickerUnlocks, s => s.isDentistReward && s.achievementID == (int)DentistReward.FirstAppt);
-			}
-		}
-
-		[Fact]
 		public void BackClosesTheHelpPanelThenReturnsToTheStateSettingsWasOpenedFrom()
 		{
 			using (var game = new TestGame())
