@@ -183,7 +183,7 @@ public class Brusher
 
 			// A day with both sessions adds 1 and a day with one session adds 0.5: entries [both,
 			// morning only, none] total 1.5.
-			foreach(CalendarEntry entry in Data.Runtime.currentBrusher.calendar)
+			foreach(CalendarEntry entry in calendar)
 			{
 				if (entry.morning && entry.evening)
 				{

@@ -84,7 +84,7 @@ public class CalendarDayPanel : MonoBehaviour
 			if(Data.Runtime.currentBrusher.calendar.Count > 0)
 			{			
 				CalendarEntry latest = Data.Runtime.currentBrusher.calendar[Data.Runtime.currentBrusher.calendar.Count - 1];
-				if(latest.date.Day == m_date.Day)
+				if(latest.date.Date == m_date.Date)
 				{
 					if(m_calendarPage.addingNew)
 					{

@@ -93,12 +93,12 @@ public class CalendarEdit : GuiPanel
 			Debug.Log("SelectedAlbum1 " + selectedAlbum);
 			if (selectedAlbum >= 23)
 			{
-				if (selectedAlbum >= 23)
+				if (selectedAlbum == 23)
 				{
 					selectedAlbum -= 4;
 				} else
 				{
-					selectedAlbum = albums.Length - 1;
+					selectedAlbum -= 6;
 				}
 			}
 			if(selectedAlbum == 26)

@@ -102,6 +102,7 @@ public class CalendarLogic : StateBase {
 			{
 				if (Data.Persistent.brushers.Count > 1)
 				{
+					StopAllCoroutines();
 					DisableCalendarForPopUp();
 					GuiManager.ShowPanel(brushSelect);
 					HookListeners();
@@ -416,6 +417,7 @@ public class CalendarLogic : StateBase {
 			{
 				Singleton<AchievementManager>.Instance.doneRecalc = true;
 			}
+			yield return null;
 		}
 		pageA.UpdateUI();
 		pageB.UpdateUI();

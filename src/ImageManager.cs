@@ -83,7 +83,7 @@ public class ImageManager : MonoBehaviour
             currentSticker = daTexture;
 
             brushAward = new StickerUnlocked();
-            brushAward.character = Data.Runtime.currentBrusher.selectedCharacter;
+            brushAward.character = brusher.selectedCharacter;
             brushAward.imageIndex = imageIndex;
             brushAward.achievementID = -1;
             brushAward.imageName = imageName;
@@ -103,7 +103,7 @@ public class ImageManager : MonoBehaviour
             }
 
             achieveAward = new StickerUnlocked();
-            achieveAward.character = Data.Runtime.currentBrusher.selectedCharacter;
+            achieveAward.character = brusher.selectedCharacter;
             achieveAward.imageIndex = imageIndex;
 
             if (achieveIdentifier >= 0)
@@ -120,7 +120,7 @@ public class ImageManager : MonoBehaviour
             achieveAward.imageName = imageName;
             achieveAward.when = DateTime.Now;
 
-            Character character = Data.Runtime.currentBrusher.selectedCharacter;
+            Character character = brusher.selectedCharacter;
             if (character == Character.INCREDIBLES)
             {
                 awardSticker = currentSticker = Data.Runtime.emptyTexture;
@@ -129,7 +129,7 @@ public class ImageManager : MonoBehaviour
 
             if (Data.Runtime.isDentistRewardState)
             {
-                Data.Runtime.currentBrusher.AddUnlockedSticker(achieveAward);
+                brusher.AddUnlockedSticker(achieveAward);
             }
         }
         daTexture = null;
@@ -181,6 +181,7 @@ public class ImageManager : MonoBehaviour
         }
         else
         {
+            Destroy(texture);
             texture = Resources.Load("Fallback/noDownload", typeof(Texture2D)) as Texture2D;
         }
 

@@ -32,7 +32,7 @@ public class PersistantDataUser : MonoBehaviour
         if(GUILayout.Button("Clear Users"))
         {
             Data.Persistent.brushers.Clear();
+			PlayerPrefs.DeleteAll ();
         }
-		PlayerPrefs.DeleteAll ();
 	}
 }

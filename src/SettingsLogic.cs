@@ -513,7 +513,7 @@ public class SettingsLogic : StateBase
         {
             return false;
         }
-        if (Data.Persistent.brushers.Count == 1 && (string.IsNullOrEmpty(Data.Persistent.brushers[0].name) || string.IsNullOrEmpty(Data.Persistent.brushers[0].avatar) || Data.Persistent.brushers[0].avatarPose == -1))
+        if (Data.Persistent.brushers.TrueForAll(b => string.IsNullOrEmpty(b.name) || string.IsNullOrEmpty(b.avatar) || b.avatarPose == -1))
         {
             return false;
         }

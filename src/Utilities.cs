@@ -66,7 +66,7 @@ public static class Utilities
                 case Character.BB8: return "BB8";
                 case Character.REY: return "Rey";
                 case Character.STORMTROOPER: return "StormTrooperNew";
-                case Character.KYLOREN: return "StormTrooperNew";
+                case Character.KYLOREN: return "KyloRen";
             // Any value without its own case, MICKEY included, falls through to "Mickey".
             default: return "Mickey";
 		}

@@ -25,6 +25,7 @@ public class AchievementManager : Singleton<AchievementManager>
         {
             _currentLanguage = Localization.instance.currentLanguage;
             BuildAchievementList();
+            RegisterAchievements();
         }
     }
 

@@ -42,6 +42,8 @@ namespace Game.Tests
 			Assert.DoesNotContain("gui label Ann", game.Screen());
 			game.Do("tap +");
 			Assert.Contains("gui button -\ngui label Ann", game.Screen());
+			game.Do("wait 1");
+			Assert.True(PlayerPrefs.HasKey(Data.PersistentKey)); // the open list keeps the saved data until Clear Users
 		}
 
 		[Fact]
