@@ -122,6 +122,7 @@ public class ARKitModeLogic : StateBase
         arKitModePanel.screenShotRoot.SetActive(false);
         ScreenshotManager.SaveImage(_screenShot, "Cytera Magic Timer", "MyImages", "jpg");
         arKitModePanel.screenShotTexture.mainTexture = null;
+        Destroy(_screenShot);
         _screenShot = null;
     }
 
@@ -129,6 +130,7 @@ public class ARKitModeLogic : StateBase
     {
         arKitModePanel.screenShotRoot.SetActive(false);
         arKitModePanel.screenShotTexture.mainTexture = null;
+        Destroy(_screenShot);
         _screenShot = null;
     }
     #endregion CALLBACKS

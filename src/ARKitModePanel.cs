@@ -33,10 +33,15 @@ public class ARKitModePanel : GuiPanel
 
 	protected override void OnShown()
 	{
+		repositionButton.OnReleased -= HandleReposition;
 		repositionButton.OnReleased += HandleReposition;
+		screenShotButton.OnReleased -= HandleScreenShot;
 		screenShotButton.OnReleased += HandleScreenShot;
+		placeButton.OnReleased -= HandlePlace;
 		placeButton.OnReleased += HandlePlace;
+		saveScreenShotButton.OnReleased -= HandleSaveScreenShot;
 		saveScreenShotButton.OnReleased += HandleSaveScreenShot;
+		cancelScreenShotButton.OnReleased -= HandleCancelScreenShot;
 		cancelScreenShotButton.OnReleased += HandleCancelScreenShot;
 		panelBrusher.SetBrusher(Data.Runtime.currentBrusher);
 		panelBrusher.gameObject.SetActive(true);

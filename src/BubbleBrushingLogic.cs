@@ -142,7 +142,8 @@ public class BubbleBrushingLogic : StateBase
     {
         if (focus)
         {
-            bubbleStuff.ResumeAnim();
+            if (!pauseMenu.isShown)
+                bubbleStuff.ResumeAnim();
         }
         else
         {
@@ -253,6 +254,7 @@ public class BubbleBrushingLogic : StateBase
 
     void UnhookListeners()
     {
+        bubbleStuff.OnStartTimer -= HandleOnStartTimer;
         bubbleStuff.OnTimerComplete -= HandleOnTimerComplete;
         bubbleStuff.OnBrushingComplete -= HandleOnBrushingComplete;
         bubbleStuff.OnShowCelebPanel -= HandleOnShowCelebPanel;

@@ -41,7 +41,7 @@ public class CelebrateAnimEvents : MonoBehaviour {
         ));
 
         iTween.ScaleTo(reward, iTween.Hash(
-            "time", 1f-(rewardCollectionDuration*0.75f),
+            "time", rewardCollectionDuration*0.25f,
             "delay", rewardCollectionDuration*0.75f,
             "scale", reward.transform.localScale * rewardCollectedScale,
             "easeType", iTween.EaseType.easeInCubic

@@ -305,6 +305,7 @@ public class CharacterRoot : MonoBehaviour
 	{
 		source.loopPointReached -= OnVideoEnded;
 		source.errorReceived -= _videoPlayer_errorReceived;
+		_videoSkip.VideoSkipEvent -= OnVideoSkipped;
 
 		_downloadingIcon.SetActive(false);
 

@@ -24,7 +24,7 @@ public class CharacterUnlockedPanel : GuiPanel {
 		Transform[] poses = brusherImage.poseRoot.GetComponentsInChildren<Transform> ();
 		if (poses.Length > 0) {
 			for (int i = 0; i < poses.Length; i++) {
-				if (poses [i].name != brusherImage.poseRoot.name)
+				if (poses [i].parent == brusherImage.poseRoot.transform)
 					PoolManager.Pools ["CutPose"].Despawn (poses [i]);
 			}
 		}

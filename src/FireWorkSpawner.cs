@@ -65,7 +65,7 @@ public class FireWorkSpawner : MonoBehaviour
         }
 
         activeFireworks.Clear();
-        numLaunch = 12;
+        numLaunch = 14;
         curTimer = 0;
     }
 }

@@ -132,7 +132,7 @@ public class HomePanel : GuiPanel {
 		this.stickerButton.GetComponent<Collider> ().enabled = toggle;
 		this.editButton.GetComponent<Collider> ().enabled = toggle;
 		this.changePictureButton.GetComponent<Collider> ().enabled = toggle;
-		this.scanButton.GetComponent<Collider> ().enabled = true;
+		this.scanButton.GetComponent<Collider> ().enabled = toggle;
 
 		if (ARKitModeManager.Instance.IsARKitCharacter(Data.Runtime.currentBrusher.selectedCharacter))
 		{

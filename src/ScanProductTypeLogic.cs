@@ -12,6 +12,9 @@ public class ScanProductTypeLogic : StateBase
         base.Init();
 
         HookListeners();
+
+        GuiManager.ShowPanel(backgroundPanel);
+        GuiManager.ShowPanel(scanProductTypePanel);
 	}
 
 	protected override void DeInit()

@@ -312,7 +312,7 @@ public class SettingsLogic : StateBase
                             text += "french";
                             break;
                         case "Italian":
-                            text += "Italian";
+                            text += "italian";
                             break;
                         case "German":
                             text += "german";

@@ -116,7 +116,7 @@ public class AugmentedRealityManager : Singleton<AugmentedRealityManager>
 
                             SwrveManager.SwrveManager.instance.LogGenericAction("product_scanned", payload);
 
-                            if (LastProductScan != DateTime.Now)
+                            if (!string.IsNullOrEmpty(Data.Persistent.LastProductScanned))
                             {
                                 int deltaScanTime = (int)((DateTime.Now - LastProductScan).TotalSeconds);
                                 SwrveManager.Analytics.TimingAnalytics ta = new SwrveManager.Analytics.TimingAnalytics(deltaScanTime, "product_scanned");

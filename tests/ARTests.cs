@@ -71,6 +71,10 @@ namespace Game.Tests
 				Assert.False(Directory.Exists(album));
 				game.Do("tap screenShotButton", "tap saveScreenShotButton");
 				Assert.Single(Directory.GetFiles(album, "*.jpg"));
+				game.Do("tap Back", "tap arkitButton", "tap placeButton");
+				AudioController.PlayedLog.Clear();
+				game.Do("tap screenShotButton");
+				Assert.Single(AudioController.PlayedLog, "btn_camera"); // the second visit's buttons act once
 			}
 		}
 
