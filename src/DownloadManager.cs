@@ -22,6 +22,7 @@ public class DownloadManager : Singleton<DownloadManager>
     private Downloader downloader;
     private int totalTasksCount;
     private bool needsReordering = true;
+    private int failedAttempts;
 
     public event Action OnDownloadStarted;
     public event Action OnDownloadStoped;
@@ -123,6 +124,7 @@ public class DownloadManager : Singleton<DownloadManager>
         else
         {
             downloadTasks.RemoveAt(index);
+            totalTasksCount--;
             return true;
         }
     }
@@ -191,10 +193,11 @@ public class DownloadManager : Singleton<DownloadManager>
 
     void CheckForAbort()
     {
-        failRetryAttempts--;
+        failedAttempts++;
 
-        if(failRetryAttempts <= 0)
+        if(failedAttempts >= failRetryAttempts)
         {
+            failedAttempts = 0;
             if (OnDownloadFailed != null)
                 OnDownloadFailed.Invoke();
             UnityEngine.Debug.Log("Reached the failed retry attempts limit. Stoping download.");

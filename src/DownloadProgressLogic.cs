@@ -78,7 +78,7 @@ public class DownloadProgressLogic : MonoBehaviour
 	{
 		if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			if (Singleton<DownloadManager>.Instance.DownloaderStatus == DownloadStatus.Idle)
+			if (Singleton<DownloadManager>.Instance.DownloaderStatus == DownloadStatus.InProgress)
 			{
 				// Disable bottom nav buttons
 				Singleton<ButtonBar>.Instance.gameObject.SetActive(false);

@@ -43,7 +43,19 @@ public class Downloader : MonoBehaviour
     #region Local Variables
     private string _unZipLocation;
     private string _localPath;
+    private volatile bool _unZipFailed;
     #endregion Local Variables
+
+    private void Update()
+    {
+        if (_unZipFailed)
+        {
+            _unZipFailed = false;
+            if (OnDownloadFailed != null)
+                OnDownloadFailed();
+            downloadStatus = DownloadStatus.EncounteredError;
+        }
+    }
 
     public DownloadStatus DownloaderStatus { get { return downloadStatus; } }
 
@@ -61,7 +73,7 @@ public class Downloader : MonoBehaviour
     {
         if (downloadFileIEnumerator != null)
         {
-            StopCoroutine(downloadFileIEnumerator);
+            StopAllCoroutines();
             if (downloadStatus == DownloadStatus.InProgress)
                 downloadStatus = DownloadStatus.Idle;
         }
@@ -111,6 +123,9 @@ public class Downloader : MonoBehaviour
                             }, OnLoginFailed);
                             break;
                         }
+                    default:
+                        OnLoginFailed(error);
+                        break;
                 }
             }); 
         }
@@ -191,7 +206,19 @@ public class Downloader : MonoBehaviour
 
     private void UnZip()
     {
-        ExtractZipFile(_localPath, _unZipLocation);
+        // A corrupt zip or an IO error fails the download (reported from Update, on the main
+        // thread), and the zip is dropped so that a retry fetches it again.
+        try
+        {
+            ExtractZipFile(_localPath, _unZipLocation);
+        }
+        catch (Exception e)
+        {
+            Debug.LogError("Unzipping failed: " + e.Message);
+            File.Delete(_localPath);
+            _unZipFailed = true;
+            return;
+        }
 
         //At the end just delete the zip file
         File.Delete(_localPath);

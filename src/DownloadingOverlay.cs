@@ -22,6 +22,7 @@ public class DownloadingOverlay : GuiPanel {
 			IconRotationEnumerator = RotateIcon ();
 		} else {
 			StopCoroutine (IconRotationEnumerator);
+			IconRotationEnumerator = RotateIcon ();
 		}
 		StartCoroutine (IconRotationEnumerator);
 	}

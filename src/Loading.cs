@@ -340,7 +340,8 @@ public class Loading : MonoBehaviour
         string manifestName = string.Empty;
         string platform = string.Empty;
 
-        // Loading.platform returns Android, so manifestName and platform both become "Android".
+        // Loading.platform returns Android except on an iPhone, so manifestName and platform both
+        // become "Android" there.
         switch (Loading.platform)
         {
             case RuntimePlatform.Android:
@@ -523,7 +524,7 @@ public class Loading : MonoBehaviour
 
         // HasBundleLoaded below decides whether this result counts as a usable bundle; if not, the
         // error popup offers a retry.
-        AssetBundleFileManager.Instance.SetAssetBundle(DownloadHandlerAssetBundle.GetContent(request));
+        AssetBundleFileManager.Instance.SetAssetBundle(request.error == null ? DownloadHandlerAssetBundle.GetContent(request) : null);
 
         if (!AssetBundleFileManager.Instance.HasBundleLoaded())
         {
@@ -548,9 +549,9 @@ public class Loading : MonoBehaviour
     {
         get
         {
-            // Returns Android on every device, so the Android branches of the switches in this
-            // class are the ones that run.
-            return RuntimePlatform.Android;
+            // Returns IPhonePlayer on an iPhone and Android on every other device, so the Android
+            // branches of the switches in this class run everywhere else.
+            return Application.platform == RuntimePlatform.IPhonePlayer ? RuntimePlatform.IPhonePlayer : RuntimePlatform.Android;
         }
     }
 }

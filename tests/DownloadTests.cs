@@ -85,6 +85,47 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TappingTheOverlayWhileABookDownloadsShowsTheProgress()
+		{
+			var g = new TestGame();
+			MakeZip(g, "Book_IRON_MAN");
+			Queue("Book_IRON_MAN", 1);
+			Singleton<DownloadManager>.Instance.StartDownload();
+			g.Host.Run(0.1f);
+			g.Do("tap downloading");
+			Assert.True(Shown(g, "ProgressPanel") && !Part<ProgressPanel>("displayFailed").activeSelf);
+			WaitFor(g, () => Has(g, "Book_IRON_MAN") && Part<ProgressPanel>("displaySuccess").activeSelf);
+		}
+
+		/// <summary>A content-URL request that fails once logged in (here: the connection drops), and a zip that does not unzip, each fail with the alert; a retry then fetches the book.</summary>
+		[Fact]
+		public void AFailedContentUrlOrACorruptZipFailsWithAlert_AndARetryFetchesTheBook()
+		{
+			var g = new TestGame();
+			var manager = Singleton<DownloadManager>.Instance;
+			MakeZip(g, "Book_POOH");
+			Queue("Book_POOH", 1);
+			manager.StartDownload();
+			WaitFor(g, () => Has(g, "Book_POOH") && manager.DownloaderStatus == DownloadStatus.Idle);
+			foreach (bool offline in new[] { true, false })
+			{
+				string zip = Path.Combine(g.ContentDir, "Stickers", "Book_ELSA.zip");
+				if (offline) MakeZip(g, "Book_ELSA"); else File.WriteAllText(zip, "not a zip");
+				Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+				Queue("Book_ELSA", 1);
+				manager.StartDownload();
+				WaitFor(g, () => manager.DownloaderStatus == DownloadStatus.EncounteredError && Part<DownloadingOverlay>("alert").activeSelf);
+				Assert.False(File.Exists(Path.Combine(g.SaveDir, "Book_ELSA.zip")));
+				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+				File.Delete(zip);
+				MakeZip(g, "Book_ELSA");
+				g.Do("tap downloading");
+				WaitFor(g, () => Has(g, "Book_ELSA") && manager.TasksCount == 0);
+				File.Delete(Path.Combine(g.SaveDir, "Book_ELSA_Sticker02.jpg"));
+			}
+		}
+
+		[Fact]
 		public void Offline_ProgressPanelShowsFailedView_AndRetryDownloadsOnceOnline()
 		{
 			var g = new TestGame(setUp: h => h.Offline = true);

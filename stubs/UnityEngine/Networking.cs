@@ -153,7 +153,11 @@ namespace UnityEngine.Networking
 	public class DownloadHandlerAssetBundle
 	{
 		internal AssetBundle bundle;
-		/// <summary>The bundle a finished request loaded, or null when it failed.</summary>
-		public static AssetBundle GetContent(UnityWebRequest www) { return www.isDone && www.handler != null ? www.handler.bundle : null; }
+		/// <summary>The bundle a finished request loaded; a failed request throws, as Unity's does.</summary>
+		public static AssetBundle GetContent(UnityWebRequest www)
+		{
+			if (www.error != null) throw new System.InvalidOperationException(www.error);
+			return www.isDone && www.handler != null ? www.handler.bundle : null;
+		}
 	}
 }

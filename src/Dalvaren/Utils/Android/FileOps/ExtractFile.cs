@@ -183,7 +183,7 @@ namespace Dalvaren.Utils.Android.FileOps
 			if(fileBytes.Length == 0)
 			{
 				Debug.LogWarning("File does not exist or is corrupt. Bytes = 0.");
-				yield return 0;
+				yield break;
 			}
 
 			if(ExtractCompleted != null)
@@ -225,7 +225,7 @@ namespace Dalvaren.Utils.Android.FileOps
 			if(fileBytes.Length == 0)
 			{
 				Debug.LogWarning("File does not exist or is corrupt. Bytes = 0.");
-				yield return 0;
+				yield break;
 			}
 			
 			Debug.Log("Writing file bytes");
@@ -260,7 +260,7 @@ namespace Dalvaren.Utils.Android.FileOps
 			if(fileBytes.Length == 0)
 			{
 				Debug.LogWarning("File does not exist or is corrupt. Bytes = 0.");
-				yield return 0;
+				yield break;
 			}
 			
 			if(onExtractCompleted != null)
