@@ -114,14 +114,20 @@ public class CoverFlowOld : MonoBehaviour {
     {
         if (dir > 0 && _focusedIndex < _childList.Count - 1)
         {
-            _springPanel.target.x -= 300;
-            _springPanel.enabled = true;
+            if (_springPanel)
+            {
+                _springPanel.target.x -= 300;
+                _springPanel.enabled = true;
+            }
             _focusedIndex++;
         }
         else if (dir < 0 && _focusedIndex > 0)
         {
-            _springPanel.target.x += 300;
-            _springPanel.enabled = true;
+            if (_springPanel)
+            {
+                _springPanel.target.x += 300;
+                _springPanel.enabled = true;
+            }
             _focusedIndex--;
         }
     }

@@ -30,6 +30,7 @@ public class DevCon : MonoBehaviour
         GUILayout.BeginArea(new Rect(0, 0, Screen.width * 0.5f, Screen.height * 0.8f), debugStyle);
         scrollPosition = GUILayout.BeginScrollView(scrollPosition, GUILayout.Width(Screen.width * 0.4f), GUILayout.Height(Screen.height * 0.8f));
             GUILayout.Label(longString);
+        GUILayout.EndScrollView();
         GUILayout.EndArea();
 
         GUILayout.BeginArea(new Rect(Screen.width * 0.4f, 0, Screen.width * 0.1f, Screen.height * 0.1f), debugStyle);
@@ -38,8 +39,6 @@ public class DevCon : MonoBehaviour
                 longString = string.Empty;
             }
         GUILayout.EndArea();
-
-        GUI.EndGroup();
     }
 
     private void InitStyle()

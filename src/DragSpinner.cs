@@ -112,6 +112,11 @@ public class DragSpinner : MonoBehaviour
         FingerGestures.OnGestureEvent -= HandleFingerGesturesOnGestureEvent;
     }
 
+    private void OnDestroy()
+    {
+        Disable();
+    }
+
     private void HandleFingerGesturesOnGestureEvent( Gesture gesture )
     {
         DragGesture drag = gesture as DragGesture; //instead of input, we can listen for gestures and access their data

@@ -46,7 +46,7 @@ public class FXTrigger : MonoBehaviour {
                 mecanimAnimators[i].SetTrigger(mecanimGoTrigger);
             }
         }
-        else if (mecanimAnimators.Length > 0 && animDelay > 0)
+        else if (mecanimAnimators.Length > 0 && animDelay > 0 && animations.Length == 0)
         {
             StartCoroutine(PlayDelayedAnim());
         }

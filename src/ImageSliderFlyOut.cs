@@ -119,7 +119,7 @@ public class ImageSliderFlyOut : MonoBehaviour
 		Vector3 newPosition = newTransform.localPosition + Vector3.back;
 		
 		Transform transformToUse = newTransform;
-		while (transformToUse != transform.parent)
+		while (transformToUse.parent != transform.parent)
 		{
 			transformToUse = transformToUse.parent;
 			newPosition += transformToUse.localPosition;

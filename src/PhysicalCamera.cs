@@ -45,6 +45,7 @@ public class PhysicalCamera : MonoBehaviour
     /// running.
     /// </summary>
     public void Start(){
+        StopAllCoroutines();
         if(SystemInfo.supportsGyroscope){
             StartCoroutine("UseGyro");
 		}

@@ -71,7 +71,7 @@ public class UIEffectColor : UIEffectTemplate
 		// nothing changes until colorOut is set.
 		m_oColorIn = m_rCachedMaterial.GetColor(m_rColorName);
 		m_oColorOut = m_oColorIn;
-		m_oDistanceBetweenColors = Color.black;
+		m_oDistanceBetweenColors = Color.clear;
 	}
 	
 	protected override void EffectUpdate()

@@ -136,6 +136,7 @@ public abstract class UIEffectTemplate : MonoBehaviour
 		else
 			m_fTimer = 0.0f;
 
+		m_bIsPlaying = false;
 		EffectUpdate();
 	}
 	

@@ -51,7 +51,6 @@ namespace UnityEngine
 		public static void Box(Rect position, string text) { }
 		public static bool Button(Rect position, string text) { return DrawButton(text); }
 		public static void DrawTexture(Rect position, Texture image) { }
-		public static void EndGroup() { }
 	}
 
 	public sealed class GUILayoutOption { }
@@ -64,6 +63,7 @@ namespace UnityEngine
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.Draw("label", text); }
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.DrawButton(text); }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
+		public static void EndScrollView() { }
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 	}
