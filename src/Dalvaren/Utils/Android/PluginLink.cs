@@ -97,7 +97,7 @@ namespace Dalvaren.Utils.Android
 				return;
 			}
 
-			foreach(Action e in _handlers[eventType])
+			foreach(Action e in new List<Action>(_handlers[eventType]))
 			{
 				e();
 			}
