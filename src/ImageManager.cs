@@ -254,17 +254,17 @@ public class ImageManager : MonoBehaviour
     {
         if (character == Character.YODA_NoSticker || character == Character.STORMTROOPER_NoSticker)
         {
-            return 18;
+            return (int)Character.VADER;
         }
 
         if (character == Character.ANNA_NoSticker || character == Character.OLAF_NoSticker)
         {
-            return 16;
+            return (int)Character.ELSA;
         }
 
         if (character == Character.REY || character == Character.STORMTROOPER)
         {
-            return 27;
+            return (int)Character.BB8;
         }
 
         return (int)character;
