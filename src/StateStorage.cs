@@ -7,13 +7,11 @@ public class StateStorage
 {
     public static T LoadData<T>(string key, bool shouldDecryptData)
     {
-        bool flag = PlayerPrefs.HasKey(key);
         T result;
-        if (flag)
+        if (PlayerPrefs.HasKey(key))
         {
             string text = PlayerPrefs.GetString(key);
-            bool flag2 = shouldDecryptData;
-            if (flag2)
+            if (shouldDecryptData)
             {
                 text = Utilities.DecryptData(text);
             }
@@ -21,24 +19,23 @@ public class StateStorage
         }
         else
         {
-            result = (T)((object)Activator.CreateInstance(typeof(T)));
+            result = (T)Activator.CreateInstance(typeof(T));
         }
         return result;
     }
 
     public static T LoadDataFromValue<T>(string value)
     {
-        bool flag = !string.IsNullOrEmpty(value);
         T result;
-        if (flag)
+        if (!string.IsNullOrEmpty(value))
         {
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
             StringReader textReader = new StringReader(value);
-            result = (T)((object)xmlSerializer.Deserialize(textReader));
+            result = (T)xmlSerializer.Deserialize(textReader);
         }
         else
         {
-            result = (T)((object)Activator.CreateInstance(typeof(T)));
+            result = (T)Activator.CreateInstance(typeof(T));
         }
         return result;
     }
