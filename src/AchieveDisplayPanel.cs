@@ -69,13 +69,12 @@ public class AchieveDisplayPanel : GuiPanel
 		achievementSlots = new List<DentistRewardSlot>();
 		nextAchieve.gameObject.SetActive(achievements.Length > 1);
 		prevAchieve.gameObject.SetActive(achievements.Length > 1);
-		Achievement[] array = achievements;
-		foreach (Achievement achievement in array)
+		foreach (Achievement achievement in achievements)
 		{
-			GameObject gameObject = NGUITools.AddChild(achievementGrid.gameObject, dentistRewardSlotPrefab);
-			DentistRewardSlot component = gameObject.GetComponent<DentistRewardSlot>();
-			component.SetData(achievement, true);
-			achievementSlots.Add(component);
+			GameObject slotObject = NGUITools.AddChild(achievementGrid.gameObject, dentistRewardSlotPrefab);
+			DentistRewardSlot slot = slotObject.GetComponent<DentistRewardSlot>();
+			slot.SetData(achievement, true);
+			achievementSlots.Add(slot);
 		}
 		achievementGrid.Reposition();
 	}
