@@ -145,7 +145,7 @@ public class ImageManager : MonoBehaviour
 
         string path = Application.persistentDataPath + "/" + imageName + ".jpg";
         string fileName = Path.GetFileName(path);
-        string path2 = Application.persistentDataPath + "/" + fileName;
+        string fullPath = Application.persistentDataPath + "/" + fileName;
 
         Texture2D texture = Resources.Load("Prefetched/" + Path.GetFileName(imageName), typeof(Texture2D)) as Texture2D;
 
@@ -163,9 +163,9 @@ public class ImageManager : MonoBehaviour
         {
             bytes = File.ReadAllBytes(path);
         }
-        else if(File.Exists(path2))
+        else if(File.Exists(fullPath))
         {
-            bytes = File.ReadAllBytes(path2);
+            bytes = File.ReadAllBytes(fullPath);
         }
         else
         {
@@ -204,16 +204,16 @@ public class ImageManager : MonoBehaviour
             }
             else
             {
-                bool shouldAdd = false;
+                bool isListed = false;
                 for (int j = 0; j < thinnedOut.Count; j++)
                 {
                     if (daNumbers[i] == thinnedOut[j])
                     {
-                        shouldAdd = true;
+                        isListed = true;
                     }
 
                 }
-                if (shouldAdd == false)
+                if (isListed == false)
                 {
                     thinnedOut.Add(daNumbers[i]);
                 }
