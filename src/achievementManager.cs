@@ -376,7 +376,7 @@ public class AchievementManager : Singleton<AchievementManager>
             Data.Runtime.currentBrusher.SortCalendarEntries();
         }
 
-        bool isRetractAchievement;
+        bool isEarned;
         int cachedDay = 0;
 
         //We use TotalProgress, even with a possibly 'off by one' error with the (Count * 0.5f) calculation, since it satisfies the integrity of the Progress calculation using +=0.5
@@ -384,7 +384,7 @@ public class AchievementManager : Singleton<AchievementManager>
 
         for (int i = 0; i < coreList.Count; i++)
         {
-            isRetractAchievement = false;
+            isEarned = false;
 
             //this checks for possible achievements stored in coreList
             if (coreList[i].identifier < 100)
@@ -392,7 +392,7 @@ public class AchievementManager : Singleton<AchievementManager>
 
                 if (coreList[i].dayToDisplay() <= totalProgress)
                 {
-                    isRetractAchievement = true;
+                    isEarned = true;
                     cachedDay = coreList[i].dayToDisplay();
                 }
             }
@@ -400,7 +400,7 @@ public class AchievementManager : Singleton<AchievementManager>
             { //randomly charged
                 if (coreList[i].FromDay() < totalProgress)
                 {
-                    isRetractAchievement = true;
+                    isEarned = true;
                     cachedDay = coreList[i].FromDay() + 1;
                 }
             }
@@ -417,7 +417,7 @@ public class AchievementManager : Singleton<AchievementManager>
 
             if (coreList[i].hasAchieved)
             {
-                if (!isRetractAchievement)
+                if (!isEarned)
                 {
                     //if you haven't met requirements, get rid of it.
                     coreList[i].hasAchieved = false;
@@ -428,7 +428,7 @@ public class AchievementManager : Singleton<AchievementManager>
 
             else
             {
-                if (isRetractAchievement)
+                if (isEarned)
                 {
                     for (int j = 0; j < Data.Runtime.currentBrusher.calendar.Count; j++)
                     {
