@@ -52,7 +52,7 @@ public class Brusher
 
     public bool AddUnlockedCharacter(CharacterUnlocks characterUnlocked)
     {
-        if (characterUnlocks.Exists(obj => (obj.character == characterUnlocked.character)) == false)
+        if (characterUnlocks.Exists(unlock => (unlock.character == characterUnlocked.character)) == false)
         {
 			characterUnlocks.Add(characterUnlocked);
 			return true;
@@ -89,7 +89,7 @@ public class Brusher
         {
             characterName = "Dory";
         }
-        CharacterUnlocks character = characterUnlocks.Find(obj => Utilities.ToAvatarString(obj.character).ToUpperInvariant().Equals(characterName.ToUpperInvariant()));
+        CharacterUnlocks character = characterUnlocks.Find(unlock => Utilities.ToAvatarString(unlock.character).ToUpperInvariant().Equals(characterName.ToUpperInvariant()));
         if (character != null)
         {
             return true;

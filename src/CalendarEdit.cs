@@ -154,10 +154,10 @@ public class CalendarEdit : GuiPanel
 		fullStarFX.Clear();
 	}
 	
-	private void HandleOnClicked (GuiButton obj)
+	private void HandleOnClicked (GuiButton button)
 	{
 		AudioController.Play(orangeButtonSFX);
-		starSelect = obj.index;
+		starSelect = button.index;
 		
 		noStarFX.Stop();
 		halfStarFX.Stop();
@@ -166,7 +166,7 @@ public class CalendarEdit : GuiPanel
 		halfStarFX.Clear();
 		fullStarFX.Clear();
 		
-		switch(obj.index)
+		switch(button.index)
 		{
 		case 0:
 			noStarFX.Play();

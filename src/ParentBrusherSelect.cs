@@ -51,8 +51,8 @@ public class ParentBrusherSelect : GuiPanel
                     Data.Persistent.DeleteBrusher(thisOne);
                     continue;
                 }
-                GameObject gameObject = NGUITools.AddChild(grid.gameObject, brusherButton);
-                BrusherButton brusherButtonGroup = gameObject.GetComponent<BrusherButton>();
+                GameObject buttonObject = NGUITools.AddChild(grid.gameObject, brusherButton);
+                BrusherButton brusherButtonGroup = buttonObject.GetComponent<BrusherButton>();
                 brusherButtonGroup.DisBrusher = thisOne;
                 brusherButtonGroup.OnClicked += HandleBrusherSelectClicked;
                 brusherButtonGroup.gameObject.SetActive(true);
@@ -63,9 +63,9 @@ public class ParentBrusherSelect : GuiPanel
         }
     }
 
-    void HandleBrusherSelectClicked(GuiButton obj)
+    void HandleBrusherSelectClicked(GuiButton button)
     {
-        Data.Runtime.currentBrusher = obj.gameObject.GetComponent<BrusherButton>().DisBrusher;
+        Data.Runtime.currentBrusher = button.gameObject.GetComponent<BrusherButton>().DisBrusher;
         if (OnBrusherChanged != null)
             OnBrusherChanged();
     }

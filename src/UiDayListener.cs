@@ -36,11 +36,11 @@ public class UiDayListener : MonoBehaviour
 		UnHookListeners();
 	}
 	
-	private void	HandleOnDateClicked(DateTime obj)
+	private void	HandleOnDateClicked(DateTime date)
 	{
 		if(OnDateReceived != null)
 		{
-			OnDateReceived(obj);
+			OnDateReceived(date);
 		}
 	}
 	
