@@ -13,15 +13,15 @@ public class DentistRewardsLogic : StateBase
 	{
 		dentistRewardsPanel.OnOkPressed += HandleOnOkPressed;
 
-		List<Achievement> temp = new List<Achievement>();
+		List<Achievement> achievements = new List<Achievement>();
 
 		foreach (DentistReward reward in System.Enum.GetValues(typeof(DentistReward)))
 		{
 			Achievement achievement = AchievementManager.Instance.GetAchievementByID((int)reward);
-			temp.Add(achievement);
+			achievements.Add(achievement);
 		}
 
-		dentistAchievements = temp.ToArray();
+		dentistAchievements = achievements.ToArray();
 	}
 
 	// Overrides

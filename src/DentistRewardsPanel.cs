@@ -50,14 +50,14 @@ public class DentistRewardsPanel : GuiPanel {
 		this.brusherSlots = new List<DentistRewardSlot> ();
 		this.achievementSlots = new List<DentistRewardSlot> ();
 
-		foreach (var b in brushers) {
+		foreach (var brusher in brushers) {
 
-			if (string.IsNullOrEmpty (b.name) || string.IsNullOrEmpty (b.avatar)) {
+			if (string.IsNullOrEmpty (brusher.name) || string.IsNullOrEmpty (brusher.avatar)) {
 				continue;
 			} else {
 				GameObject instance = NGUITools.AddChild (brusherGrid.gameObject, dentistRewardSlotPrefab);
 				DentistRewardSlot slot = instance.GetComponent<DentistRewardSlot> ();
-				slot.SetData (b);
+				slot.SetData (brusher);
 				this.brusherSlots.Add (slot);
 
 				Transform displayText = instance.transform.Find ("DisplayText");
@@ -65,11 +65,11 @@ public class DentistRewardsPanel : GuiPanel {
 			}
 		}
 
-		foreach (var a in achievements) {
+		foreach (var achievement in achievements) {
 
 			GameObject instance = NGUITools.AddChild (achievementGrid.gameObject, dentistRewardSlotPrefab);
 			DentistRewardSlot slot = instance.GetComponent<DentistRewardSlot> ();
-			slot.SetData (a);
+			slot.SetData (achievement);
 			this.achievementSlots.Add (slot);
 
 			Transform displayText = instance.transform.Find ("DisplayText");

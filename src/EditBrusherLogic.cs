@@ -201,8 +201,8 @@ public class EditBrusherLogic : StateBase
 
     void HandleCharChange()
     {
-        string r = AvatarHelper.GetCharacterBackResourceName (_lastCharacter);
-        editBrusherPanelA.backSprite.GetComponent<UITexture>().mainTexture = AssetBundleFileManager.Instance.LoadAsset<Texture>(r);
+        string backResourceName = AvatarHelper.GetCharacterBackResourceName (_lastCharacter);
+        editBrusherPanelA.backSprite.GetComponent<UITexture>().mainTexture = AssetBundleFileManager.Instance.LoadAsset<Texture>(backResourceName);
         EventDelegate.Remove(UITweener.current.onFinished, HandleCharChange);
         UITweener.current.Play(false);
         if (Singleton<PosePicker>.Instance.GetCurrentPose () != null) {

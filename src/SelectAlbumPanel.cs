@@ -20,9 +20,9 @@ public class SelectAlbumPanel : GuiPanel
         var count = 0;
         for (var i = 0; i < albumChooseButton.Length; i++)
         {
-            foreach (var t in Data.Runtime.currentBrusher.stickerUnlocks)
+            foreach (var unlock in Data.Runtime.currentBrusher.stickerUnlocks)
             {
-                stickerBookId = ImageManager.GetStickerBookId(t.character);
+                stickerBookId = ImageManager.GetStickerBookId(unlock.character);
 
                 if (stickerBookId != albumChooseButton[i].index)
                     continue;

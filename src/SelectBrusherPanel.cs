@@ -74,19 +74,19 @@ public class SelectBrusherPanel : GuiPanel
 
         for(int i=0; i<sortedBrushers.Count; ++i)
         {
-            Brusher b = sortedBrushers[i];
+            Brusher brusher = sortedBrushers[i];
 
             //drop brushers that were never saved
-            if (b.wasSaved == false)
+            if (brusher.wasSaved == false)
             {
                 // Deletion removes the brusher from the persistent list only, not from
                 // sortedBrushers, so the loop keeps walking the full sorted copy.
-                Data.Persistent.DeleteBrusher(b);
+                Data.Persistent.DeleteBrusher(brusher);
                 continue;
             }
 
             BrusherPanel newBrusher = NGUITools.AddChild(grid.gameObject, brusherPanel.gameObject).GetComponent<BrusherPanel>();
-            newBrusher.SetBrusher(b);
+            newBrusher.SetBrusher(brusher);
             UIEventListener.Get(newBrusher.gameObject).onClick += HandleSelectBrusherButtonClicked;
             newBrusher.gameObject.SetActive(true);
             // After the loop this holds the entry for the last brusher in sorted order, which is
@@ -101,8 +101,8 @@ public class SelectBrusherPanel : GuiPanel
         {
             addNewBrusher.nameLabel.text = Localization.instance.Get("AddNew");
             // UILocalize with the same key keeps the label in step with NGUI's current language.
-            UILocalize n = addNewBrusher.nameLabel.gameObject.AddComponent<UILocalize>();
-            n.key = "AddNew";
+            UILocalize localize = addNewBrusher.nameLabel.gameObject.AddComponent<UILocalize>();
+            localize.key = "AddNew";
 
             UIEventListener.Get(addNewBrusher.gameObject).onClick += HandleNewBrusherButtonClicked;
             addNewBrusher.questionMark.SetActive(true);

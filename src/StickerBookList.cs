@@ -59,8 +59,8 @@ public class StickerBookList : MonoBehaviour
                 string item;
                 while ((item = streamReader.ReadLine()) != null)
                 {
-                    string[] array = item.Split(separator);
-                    stickerList.Add(array[0]);
+                    string[] fields = item.Split(separator);
+                    stickerList.Add(fields[0]);
                     streamReader.ReadLine();
                 }
             }
