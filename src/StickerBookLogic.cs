@@ -139,15 +139,14 @@ public class StickerBookLogic : StateBase
         if (!reinit)
         {
 
-            var ssbp = Instantiate(Resources.Load(_prefabName, typeof(GameObject))) as GameObject;
-            stickerBook = ssbp;
+            stickerBook = Instantiate(Resources.Load(_prefabName, typeof(GameObject))) as GameObject;
 
-            bookManager = ssbp.GetComponent<Ui3dBookManager>();
-            bookSelectionManager = ssbp.GetComponentsInChildren<BookSelectionManager>()[0];
-			coverFlowController = ssbp.GetComponentsInChildren<CoverFlowController>()[0];
+            bookManager = stickerBook.GetComponent<Ui3dBookManager>();
+            bookSelectionManager = stickerBook.GetComponentsInChildren<BookSelectionManager>()[0];
+			coverFlowController = stickerBook.GetComponentsInChildren<CoverFlowController>()[0];
 
-            pages[0] = ssbp.GetComponent<Ui3dBookPageLogic>().PageA.GetComponent<StickerPage>();
-            pages[1] = ssbp.GetComponent<Ui3dBookPageLogic>().PageB.GetComponent<StickerPage>();
+            pages[0] = stickerBook.GetComponent<Ui3dBookPageLogic>().PageA.GetComponent<StickerPage>();
+            pages[1] = stickerBook.GetComponent<Ui3dBookPageLogic>().PageB.GetComponent<StickerPage>();
         }
 
         pages[0].Init();

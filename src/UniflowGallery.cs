@@ -456,7 +456,7 @@ public class UniflowGallery : MonoBehaviour
 		{
 			if (Input.touchCount > 0)
 			{
-				Touch rTouch = (Touch)Input.touches[0];
+				Touch rTouch = Input.touches[0];
 
 				if (m_bUserInput == false)
 				{
