@@ -31,16 +31,16 @@ public class LocalizationToggle : MonoBehaviour
 
 	private void ToggleLanguage()
 	{
-		int num = 0;
+		int index = 0;
 		for (int i = 0; i < Localization.instance.languages.Length; i++)
 		{
 			if (Localization.instance.languages[i].name == Localization.instance.currentLanguage)
 			{
-				num = i;
+				index = i;
 				break;
 			}
 		}
-		num = ++num % Localization.instance.languages.Length;
-		Localization.instance.currentLanguage = Localization.instance.languages[num].name;
+		index = (index + 1) % Localization.instance.languages.Length;
+		Localization.instance.currentLanguage = Localization.instance.languages[index].name;
 	}
 }

@@ -24,8 +24,7 @@ public class LocalizeFont : MonoBehaviour
 	{
 		if (Localization.instance != null)
 		{
-			Localization instance = Localization.instance;
-			disLabel.font = FontManager.dis.GetFont(style, instance.currentLanguage);
+			disLabel.font = FontManager.dis.GetFont(style, Localization.instance.currentLanguage);
 		}
 	}
 }

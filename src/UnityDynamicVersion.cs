@@ -4,9 +4,7 @@ public class UnityDynamicVersion : MonoBehaviour
 {
 	private void Awake()
 	{
-		UILabel component = base.GetComponent<UILabel>();
-		string text = component.text;
-		string unityVersion = Application.unityVersion;
-		component.text = string.Format(text, unityVersion);
+		UILabel label = GetComponent<UILabel>();
+		label.text = string.Format(label.text, Application.unityVersion);
 	}
 }
