@@ -39,19 +39,19 @@ public class AgeGatePanel : GuiPanel
 	public int[] GenerateRandomNumberPattern(int patternLength = 3, int rangeMin = 1, int rangeMax = 10)
 	{
 		curIndex = 0;
-		string text = string.Empty;
-		int[] array = new int[patternLength];
+		string patternText = string.Empty;
+		int[] pattern = new int[patternLength];
 		for (int i = 0; i < patternLength; i++)
 		{
-			array[i] = UnityEngine.Random.Range(rangeMin, rangeMax);
-			text += Localization.instance.Get(numKeys[array[i]]);
+			pattern[i] = UnityEngine.Random.Range(rangeMin, rangeMax);
+			patternText += Localization.instance.Get(numKeys[pattern[i]]);
 			if (i != patternLength - 1)
 			{
-				text += ", ";
+				patternText += ", ";
 			}
 		}
-		numDisplay.text = text;
-		return array;
+		numDisplay.text = patternText;
+		return pattern;
 	}
 
 	private void HandleGatePanelOnAgeGateButton(GuiButton pressedButton)
@@ -79,9 +79,9 @@ public class AgeGatePanel : GuiPanel
 	{
 		if (SwrveManager.instance != null)
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("parent_profile", isSuccess);
-			SwrveManager.instance.LogGenericAction("parent_profile", dictionary);
+			Dictionary<string, object> payload = new Dictionary<string, object>();
+			payload.Add("parent_profile", isSuccess);
+			SwrveManager.instance.LogGenericAction("parent_profile", payload);
 		}
 	}
 }

@@ -77,9 +77,9 @@ public class ButtonBar : Singleton<ButtonBar>
 		sprite.MakePixelPerfect();
 	}
 
-	public void OnButtonClicked(GuiButton go)
+	public void OnButtonClicked(GuiButton button)
 	{
-		switch(go.gameObject.name)
+		switch(button.gameObject.name)
 		{
 		case Names.Settings:
 			if (OnSettingsButtonClicked != null)

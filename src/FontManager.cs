@@ -61,30 +61,30 @@ public class FontManager : MonoBehaviour
 
 	public UIFont GetFont(FontType type, string language)
 	{
-		string text = regularFonts[0];
+		string fontName = regularFonts[0];
 		switch (type)
 		{
 		case FontType.Regular:
-			if (regFont.TryGetValue(language, out text))
+			if (regFont.TryGetValue(language, out fontName))
 			{
-				text = regFont[language];
+				fontName = regFont[language];
 			}
 			break;
 		case FontType.Title:
-			if (titleFont.TryGetValue(language, out text))
+			if (titleFont.TryGetValue(language, out fontName))
 			{
-				text = titleFont[language];
+				fontName = titleFont[language];
 			}
 			break;
 		}
 
-		if (text == null)
+		if (fontName == null)
 		{
-			text = regularFonts[0];
+			fontName = regularFonts[0];
 		}
 
-		GameObject gameObject = (GameObject)Resources.Load("Fonts/" + text);
-		return gameObject.GetComponent<UIFont>();
+		GameObject fontPrefab = (GameObject)Resources.Load("Fonts/" + fontName);
+		return fontPrefab.GetComponent<UIFont>();
 	}
 
 	private IEnumerator delayInit()
