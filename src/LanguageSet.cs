@@ -7,44 +7,44 @@ public class LanguageSet : MonoBehaviour
 
 	private void Awake()
 	{
-		string text;
+		string language;
 		switch (Application.systemLanguage)
 		{
 		case SystemLanguage.Portuguese:
-			text = SystemLanguage.Portuguese.ToString();
+			language = SystemLanguage.Portuguese.ToString();
 			break;
 		case SystemLanguage.Spanish:
-			text = SystemLanguage.Spanish.ToString();
+			language = SystemLanguage.Spanish.ToString();
 			break;
 		case SystemLanguage.German:
-			text = SystemLanguage.German.ToString();
+			language = SystemLanguage.German.ToString();
 			break;
 		case SystemLanguage.French:
-			text = SystemLanguage.French.ToString();
+			language = SystemLanguage.French.ToString();
 			break;
 		case SystemLanguage.Italian:
-			text = SystemLanguage.Italian.ToString();
+			language = SystemLanguage.Italian.ToString();
 			break;
 		case SystemLanguage.Chinese:
-			text = SystemLanguage.Chinese.ToString();
+			language = SystemLanguage.Chinese.ToString();
 			break;
 		case SystemLanguage.Russian:
-			text = SystemLanguage.Russian.ToString();
+			language = SystemLanguage.Russian.ToString();
 			break;
 		case SystemLanguage.Thai:
-			text = SystemLanguage.Thai.ToString();
+			language = SystemLanguage.Thai.ToString();
 			break;
 		case SystemLanguage.Korean:
-			text = SystemLanguage.Korean.ToString();
+			language = SystemLanguage.Korean.ToString();
 			break;
 		case SystemLanguage.ChineseSimplified:
-			text = SystemLanguage.ChineseSimplified.ToString();
+			language = SystemLanguage.ChineseSimplified.ToString();
 			break;
 		case SystemLanguage.ChineseTraditional:
-			text = "ChineseTraditional";
+			language = "ChineseTraditional";
 			break;
 		default:
-			text = SystemLanguage.English.ToString();
+			language = SystemLanguage.English.ToString();
 			break;
 		}
 
@@ -53,40 +53,40 @@ public class LanguageSet : MonoBehaviour
 			switch (Random.Range(0, 12))
 			{
 			case 0:
-				text = SystemLanguage.Portuguese.ToString();
+				language = SystemLanguage.Portuguese.ToString();
 				break;
 			case 1:
-				text = SystemLanguage.Spanish.ToString();
+				language = SystemLanguage.Spanish.ToString();
 				break;
 			case 2:
-				text = SystemLanguage.German.ToString();
+				language = SystemLanguage.German.ToString();
 				break;
 			case 3:
-				text = SystemLanguage.French.ToString();
+				language = SystemLanguage.French.ToString();
 				break;
 			case 4:
-				text = SystemLanguage.Italian.ToString();
+				language = SystemLanguage.Italian.ToString();
 				break;
 			case 5:
-				text = SystemLanguage.Chinese.ToString();
+				language = SystemLanguage.Chinese.ToString();
 				break;
 			case 6:
-				text = SystemLanguage.Russian.ToString();
+				language = SystemLanguage.Russian.ToString();
 				break;
 			case 7:
-				text = SystemLanguage.Thai.ToString();
+				language = SystemLanguage.Thai.ToString();
 				break;
 			case 8:
-				text = SystemLanguage.Korean.ToString();
+				language = SystemLanguage.Korean.ToString();
 				break;
 			case 9:
-				text = SystemLanguage.English.ToString();
+				language = SystemLanguage.English.ToString();
 				break;
 			case 10:
-				text = SystemLanguage.ChineseSimplified.ToString();
+				language = SystemLanguage.ChineseSimplified.ToString();
 				break;
 			case 11:
-				text = SystemLanguage.ChineseTraditional.ToString();
+				language = SystemLanguage.ChineseTraditional.ToString();
 				break;
 			}
 		}
@@ -98,9 +98,9 @@ public class LanguageSet : MonoBehaviour
 		}
 		if (allLanguages.Count > 0 && allLanguages[0].region == "HK")
 		{
-			text = "ChineseTraditional";
+			language = "ChineseTraditional";
 		}
 
-		Localization.instance.currentLanguage = text;
+		Localization.instance.currentLanguage = language;
 	}
 }
