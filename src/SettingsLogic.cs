@@ -146,7 +146,7 @@ public class SettingsLogic : StateBase
     {
         Singleton<PopUpLogic>.Instance.HidePopUp();
         AudioController.Play(backButtonSFX);
-        if ((bool)m_activeSubPanel)
+        if (m_activeSubPanel)
         {
             CloseSubPanel();
         }
@@ -208,51 +208,51 @@ public class SettingsLogic : StateBase
         {
             Singleton<PopUpLogic>.Instance.Show(Localization.instance.Get("LeaveAppConfirmation"), Localization.instance.Get("Ok"), Localization.instance.Get("Cancel"), delegate
             {
-                string text = "https://privacy.example/privacy-policy-translations/";
+                string url = "https://privacy.example/privacy-policy-translations/";
                 if (Localization.instance.isLatinAmerican)
                 {
-                    text += "spanish-latin-american";
+                    url += "spanish-latin-american";
                 }
                 else
                 {
                     switch (Localization.instance.currentLanguage)
                     {
                         case "French":
-                            text += "french";
+                            url += "french";
                             break;
                         case "Italian":
-                            text += "italian";
+                            url += "italian";
                             break;
                         case "German":
-                            text += "german";
+                            url += "german";
                             break;
                         case "Spanish":
-                            text += "spanish";
+                            url += "spanish";
                             break;
                         case "Portuguese":
-                            text += "brazilian-portuguese";
+                            url += "brazilian-portuguese";
                             break;
                         case "Russian":
-                            text += "russian";
+                            url += "russian";
                             break;
                         case "Chinese":
-                            text += "chinese-simplified";
+                            url += "chinese-simplified";
                             break;
                         case "ChineseTraditional":
-                            text += "chinese-traditional-hong-kong";
+                            url += "chinese-traditional-hong-kong";
                             break;
                         case "Korean":
-                            text += "korean";
+                            url += "korean";
                             break;
                         case "Thai":
-                            text += "thai";
+                            url += "thai";
                             break;
                         case "English":
-                            text += "english";
+                            url += "english";
                             break;
                     }
                 }
-                Application.OpenURL(text);
+                Application.OpenURL(url);
             });
             StartCoroutine(WaitToEnableButtons());
         }
@@ -299,51 +299,51 @@ public class SettingsLogic : StateBase
         {
             Singleton<PopUpLogic>.Instance.Show(Localization.instance.Get("LeaveAppConfirmation"), Localization.instance.Get("Ok"), Localization.instance.Get("Cancel"), delegate
             {
-                string text = "https://terms.example/";
+                string url = "https://terms.example/";
                 if (Localization.instance.isLatinAmerican)
                 {
-                    text += "spanish-latin-american";
+                    url += "spanish-latin-american";
                 }
                 else
                 {
                     switch (Localization.instance.currentLanguage)
                     {
                         case "French":
-                            text += "french";
+                            url += "french";
                             break;
                         case "Italian":
-                            text += "italian";
+                            url += "italian";
                             break;
                         case "German":
-                            text += "german";
+                            url += "german";
                             break;
                         case "Spanish":
-                            text += "spanish";
+                            url += "spanish";
                             break;
                         case "Portuguese":
-                            text += "brazilian-portuguese";
+                            url += "brazilian-portuguese";
                             break;
                         case "Russian":
-                            text += "russian";
+                            url += "russian";
                             break;
                         case "Chinese":
-                            text += "chinese-simplified";
+                            url += "chinese-simplified";
                             break;
                         case "ChineseTraditional":
-                            text += "chinese-traditional-hong-kong";
+                            url += "chinese-traditional-hong-kong";
                             break;
                         case "Korean":
-                            text += "korean";
+                            url += "korean";
                             break;
                         case "Thai":
-                            text += "thai";
+                            url += "thai";
                             break;
                         case "English":
-                            text += "english";
+                            url += "english";
                             break;
                     }
                 }
-                Application.OpenURL(text);
+                Application.OpenURL(url);
             });
             StartCoroutine(WaitToEnableButtons());
         }
@@ -491,7 +491,7 @@ public class SettingsLogic : StateBase
     private void OpenSubPanel(GameObject subPanel)
     {
         settingsPanel.helpDrag.enabled = false;
-        if ((bool)m_activeSubPanel)
+        if (m_activeSubPanel)
         {
             m_activeSubPanel.SetActive(value: false);
         }
