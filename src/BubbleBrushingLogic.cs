@@ -108,8 +108,7 @@ public class BubbleBrushingLogic : StateBase
         if (bubbleStuff.fireWorkShow.showOff && pauseMenu.isShown == false)
         {
             bubbleStuff.EndTheShow();
-            var data = Data.Runtime.currentBrusher.selectedCharacter;
-            switch (data)
+            switch (Data.Runtime.currentBrusher.selectedCharacter)
             {
                 case Character.INCREDIBLES:
                     Transition.says.Go(AppStates.CharacterPreviewReward);
@@ -208,8 +207,7 @@ public class BubbleBrushingLogic : StateBase
     void HandleOkayButtonClicked(GuiButton button)
     {
         GuiManager.HidePanel(celebPanel);
-        var data = Data.Runtime.currentBrusher.selectedCharacter;
-        switch (data)
+        switch (Data.Runtime.currentBrusher.selectedCharacter)
         {
             case Character.INCREDIBLES:
                 Transition.says.Go(AppStates.CharacterPreviewReward);
