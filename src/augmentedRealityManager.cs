@@ -155,30 +155,30 @@ public class AugmentedRealityManager : Singleton<AugmentedRealityManager>
                 rnd = UnityEngine.Random.Range(0, 3);
                 if(rnd == 0)
                 {
-                    rnd = 16;
+                    rnd = (int)Character.ELSA;
                 }
                 else if (rnd == 1)
                 {
-                    rnd = 19;
+                    rnd = (int)Character.ANNA_NoSticker;
                 }
                 else
                 {
-                    rnd = 20;
+                    rnd = (int)Character.OLAF_NoSticker;
                 }
                 break;
             case MultiCharacter.Starwars:
                 rnd = UnityEngine.Random.Range(0, 3);
                 if (rnd == 0)
                 {
-                    rnd = 18;
+                    rnd = (int)Character.VADER;
                 }
                 else if (rnd == 1)
                 {
-                    rnd = 21;
+                    rnd = (int)Character.YODA_NoSticker;
                 }
                 else
                 {
-                    rnd = 22;
+                    rnd = (int)Character.STORMTROOPER_NoSticker;
                 }
                 break;
             case MultiCharacter.CarsPlanes:
