@@ -38,12 +38,12 @@ public class BrushDetectionLogic : StateBase
 		brushDetectionPanel.panelBrusher.gameObject.SetActive(false);
 	}
 
-	void HandlePreviewOnClicked (GuiButton obj)
+	void HandlePreviewOnClicked (GuiButton button)
 	{
 		previewButtons.SetActive(false);
 		brushDetectionPanel.panelBrusher.gameObject.SetActive(true);
 
-		augmentedRealityManager.DebugMarkerEvent(obj.index);
+		augmentedRealityManager.DebugMarkerEvent(button.index);
     }
 
 	protected override void Init()

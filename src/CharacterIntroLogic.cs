@@ -157,9 +157,9 @@ public class CharacterIntroLogic : StateBase
 		}
 	}
 
-	void HandleOnRootEnabled(CharacterRoot obj)
+	void HandleOnRootEnabled(CharacterRoot root)
 	{
-		activeRoot = obj;
+		activeRoot = root;
 	}
 
 	// Utils

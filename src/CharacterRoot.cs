@@ -380,13 +380,13 @@ public class CharacterRoot : MonoBehaviour
 		}
 	}
 
-	private void HandleOnPlaySound(string arg1, Transform arg2)
+	private void HandleOnPlaySound(string audioID, Transform parentObj)
 	{
-		AudioController.Play(arg1, arg2);
+		AudioController.Play(audioID, parentObj);
 	}
 
-	private void HandleOnStopSound(string obj)
+	private void HandleOnStopSound(string audioID)
 	{
-		AudioController.Stop(obj);
+		AudioController.Stop(audioID);
 	}
 }
