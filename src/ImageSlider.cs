@@ -156,7 +156,7 @@ public class ImageSlider : MonoBehaviour
 		}
 	}
 
-	private void HandleOnLogoChange(string obj)
+	private void HandleOnLogoChange(string logoName)
 	{
 		bool haveToInterpolateScale = false;
 		if (_currentLogoIndex == _lastLogoIndex) {
@@ -167,7 +167,7 @@ public class ImageSlider : MonoBehaviour
 			_lastLogoIndex = _currentLogoIndex;
 		}
 
-		switch (obj.ToLowerInvariant ()) {
+		switch (logoName.ToLowerInvariant ()) {
 			case "disney":
 				_currentLogoIndex = 0;
 				break;
@@ -194,23 +194,23 @@ public class ImageSlider : MonoBehaviour
 		}
 
 		float dist = Mathf.Abs(gesture.DeltaMove.x);
-		Vector3 velocity2 = Vector3.zero;
+		Vector3 velocity = Vector3.zero;
 		if(dist > 5f)
 		{
-			velocity2.x = Mathf.Clamp((GetComponent<Rigidbody>().velocity.x + (gesture.DeltaMove.x / 4f)) / 2f, -speed, speed);
+			velocity.x = Mathf.Clamp((GetComponent<Rigidbody>().velocity.x + (gesture.DeltaMove.x / 4f)) / 2f, -speed, speed);
 			GetComponent<Rigidbody>().drag = 5f;
 		}else if(dist > 2f && dist <= 5f)
 		{
-			velocity2.x = (GetComponent<Rigidbody>().velocity.x + (gesture.DeltaMove.x / 2f)) / 2f;
+			velocity.x = (GetComponent<Rigidbody>().velocity.x + (gesture.DeltaMove.x / 2f)) / 2f;
 			GetComponent<Rigidbody>().drag = 2f;
 		}
 		else if(dist > 1f && dist <= 2f)
 		{
-			velocity2.x = (GetComponent<Rigidbody>().velocity.x + (gesture.DeltaMove.x / 1f)) / 2f;
+			velocity.x = (GetComponent<Rigidbody>().velocity.x + (gesture.DeltaMove.x / 1f)) / 2f;
 			GetComponent<Rigidbody>().drag = 2f;
 		}else if(dist > 0.05f && dist <= 1f)
 		{
-			velocity2.x = (GetComponent<Rigidbody>().velocity.x + (gesture.DeltaMove.x / 1f)) / 4f;
+			velocity.x = (GetComponent<Rigidbody>().velocity.x + (gesture.DeltaMove.x / 1f)) / 4f;
 			GetComponent<Rigidbody>().drag = 2f;
 		}else{
 			_isDragging = false;
@@ -219,7 +219,7 @@ public class ImageSlider : MonoBehaviour
 
 		
 		_isDragging = true;
-		GetComponent<Rigidbody>().velocity = velocity2;
+		GetComponent<Rigidbody>().velocity = velocity;
 
 
 		
