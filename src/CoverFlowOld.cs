@@ -199,17 +199,17 @@ public class CoverFlowOld : MonoBehaviour {
     GameObject CenterDistanceCheck()
     {
         GameObject closestChild = _childList[0];
-        float temp = Mathf.Abs(Vector3.Distance(_childList[0].transform.localPosition, _center));
-        float parent = temp;
+        float distance = Mathf.Abs(Vector3.Distance(_childList[0].transform.localPosition, _center));
+        float closestDistance = distance;
 
         for (int a = 1; a < _childList.Count; a++ )
         {
-            temp = Mathf.Abs(Vector3.Distance(_childList[a].transform.localPosition, _center));
+            distance = Mathf.Abs(Vector3.Distance(_childList[a].transform.localPosition, _center));
 
-            if(temp < parent)
+            if(distance < closestDistance)
             {
                 closestChild = _childList[a];
-                parent = temp;
+                closestDistance = distance;
             }
         }
         Debug.Log(closestChild.name + " is center");
