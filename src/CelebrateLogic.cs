@@ -125,7 +125,7 @@ public class CelebrateLogic : StateBase
 
     void CheckForAppRatingPopup()
     {
-        if (!Data.Persistent.HasPromptedRatePopup && Data.Runtime.currentBrusher.AppRateCounter >= 6)
+        if (!Data.Persistent.HasPromptedRatePopup && Data.Runtime.currentBrusher.AppRateCounter >= Utilities.AppRateHalfStarsNeeded)
         {
             Data.Persistent.HasPromptedRatePopup = true;
             Data.Instance.Save(true);
