@@ -519,8 +519,6 @@ public class CalendarLogic : StateBase {
 		calendarPanel.brusherIcon.spriteName = avatar;
 	}
 
-    static Dictionary<string, int> ie;
-
 	void HookListeners()
 	{
 		Singleton<ButtonBar>.Instance.OnHomeButtonClicked += HandleOnHomeButtonClicked;

@@ -339,7 +339,7 @@ public class StickerBookLogic : StateBase
         {
             if (!_isTurning)
             {
-                _isTurning = true;;
+                _isTurning = true;
                 var destPage = currentPage + 1;
 
                 // Example with _endPage 3: from page 3, destPage 4 wraps to 1, which also triggers
@@ -463,7 +463,7 @@ public class StickerBookLogic : StateBase
                     }
                     else
                     {
-                        stickerTexture = Resources.Load("Fallback/noDownload_small", typeof(Texture2D)) as Texture2D; ;
+                        stickerTexture = Resources.Load("Fallback/noDownload_small", typeof(Texture2D)) as Texture2D;
                         // The fallback picture is shown, but -10 makes HandleOnStickerClicked
                         // ignore taps on this slot.
                         activeImages.Add(-10);
