@@ -107,6 +107,7 @@ namespace Game.Tests
 			Queue("Book_POOH", 1);
 			manager.StartDownload();
 			WaitFor(g, () => Has(g, "Book_POOH") && manager.DownloaderStatus == DownloadStatus.Idle);
+			g.Host.Run(0.1f); // the unzip thread ends the task; the manager's coroutine sees it on its next frame
 			foreach (bool offline in new[] { true, false })
 			{
 				string zip = Path.Combine(g.ContentDir, "Stickers", "Book_ELSA.zip");
